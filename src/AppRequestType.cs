@@ -1,0 +1,7 @@
+public enum AppRequestType
+{
+    appRequestInvite,
+    appRequestDeleteFriendRequest,
+    appRequestClaim,
+    appRequestChallenge
+}

@@ -1,0 +1,113 @@
+using System.Collections.Generic;
+using UnityEngine;
+using TMPro;
+
+public class ContentWorlds : ContentMenu {
+
+    // - Fields -
+
+    [SerializeField] WidgetPager _pager;
+    [SerializeField] TextMeshProUGUI _progress;
+
+    List<WorldConfig> _worlds;
+    string _worldSelected;
+    
+    // - Properties -
+
+    public string SelectedWorldId { get { return !string.IsNullOrEmpty(_worldSelected) ? _worldSelected : "world0"; } }
+
+    // - Class Methods -
+
+    public static ContentWorlds Create() {
+        GameObject go = (Instantiate(Resources.Load(typeof(ContentWorlds).ToString())) as GameObject);
+        return go.GetComponent<ContentWorlds>();
+    }
+
+    // - Event callbacks -
+
+    void Awake() {
+        GameEvents.WorldUnlockedEvent += OnWorldUnlocked;
+    }
+
+    void OnDestroy() {
+        GameEvents.WorldUnlockedEvent -= OnWorldUnlocked;
+    }
+
+    // - MonoBehaviour implementation -
+    void Start() {
+        if (_pager != null) {
+            // Load all staged content (mini worlds)
+            _worlds = new List<WorldConfig>(Databases.WorldDB.GetWorldConfigs());
+
+            // Get latest location id unlocked
+            string latestLocationId = Player.Current.Progress.GetLatestLocationId();
+            // The latest location may stay Invalid when no id is stored, so its WorldId then
+            // matches no world.
+            LocationConfig latestLocation = LocationConfig.Invalid;
+            if (!string.IsNullOrEmpty(latestLocationId)) {
+                latestLocation = Databases.LocationDB.GetLocationConfig(latestLocationId);
+            }
+
+            // Add entries
+            int index = 0;
+            foreach (WorldConfig wc in _worlds) {
+                GameObject menu = wc.GetMenu();
+                // Worlds without a menu prefab get no page, so page indices only equal list
+                // indices when every world has one; index counts added pages only.
+                if (menu != null) {
+                    GameObject entry = Instantiate(menu) as GameObject;
+                    _pager.Add(entry.AddComponent<WidgetPagerEntry>());
+                    entry.transform.localScale = Vector3.one;
+
+                    // Select unlocked world
+                    if (latestLocation.WorldId == wc.Id) {
+                        // Jumps without animation to the page of the world holding the latest
+                        // unlocked location.
+                        _pager.SetCurrentPage(index, false);
+                        _worldSelected = wc.Id;
+                    }
+
+                    ++index;
+				}
+            }
+
+            // Apply unlock we should have unlocked
+            Player.Current.Progress.TryUnlockNextLocation();
+
+            // Reference callback
+            _pager.PageChangedEvent.AddListener(OnPageChanged);
+        }
+    }
+
+    // - Methods -
+
+    public void SetWorld(string worldSelectdId, bool moveTo) {
+        // Unknown ids give -1 and only log a warning.
+        int pageIndex = _worlds.FindIndex((w) => { return w.Id == worldSelectdId; });
+        if (pageIndex >= 0 && pageIndex < _worlds.Count) {
+            // Jump to selected page
+            _pager.SetCurrentPage(pageIndex, moveTo);
+
+            // Store selection
+            _worldSelected = worldSelectdId;
+        } else {
+            Debug.LogWarning(string.Format("Unable to set content world index : {0})", worldSelectdId));
+        }
+    }
+    
+    // - Callbacks -
+    void OnPageChanged(int page) {
+        // Pages outside the world list are ignored.
+        if (page >= 0 && page < _worlds.Count) {
+            _worldSelected = _worlds[page].Id;
+
+			// Select new world
+			GameEvents.OnWorldSelected(Databases.WorldDB.GetWorldConfig(_worldSelected));
+        }
+    }
+
+    void OnWorldUnlocked(WorldConfig wc) {
+        // New world unlocked, select it
+        SetWorld(wc.Id, true);
+    }
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public struct ConversionEntry
+{
+    public float Value;
+    public float Conversion;
+};

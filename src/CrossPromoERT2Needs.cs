@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public struct CrossPromoERT2Needs
+{
+    public string FishId;
+    public int Amount;
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public enum FisherAnimationState
+{
+    normal,
+    struggle,
+    bigStruggle,
+    sad,
+    happy,
+    excited,
+    cast
+}

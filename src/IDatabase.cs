@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public interface IDatabase
+{
+    /// <summary>
+    /// GetConfigName names the config, and ParseConfig receives that config's raw text as one
+    /// string.
+    /// </summary>
+    string GetConfigName();
+    void   ParseConfig(string config);
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public interface IFishFood
+{
+    Rarity   GetFoodRarity();
+    FoodType GetFoodType();
+    string   GetFoodWorldId();
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public enum Language
+{
+    /// <summary>
+    /// english is 0 and the default.
+    /// </summary>
+    english,
+    french
+}

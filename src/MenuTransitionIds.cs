@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public enum MenuTransitionIds
+{
+    SlideInLeft,
+    SlideInBottom,
+    BerpIn,
+    FadeIn
+}

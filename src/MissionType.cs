@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public enum MissionType
+{
+    addFishToAquarium,
+    catchFish,
+    catchFishRarity,
+    catchFishRating,
+    catchFishSpecial,
+    catchFishSpecific,
+    catchFishMaxThrow,
+    sellFishAmount,
+    invalid = -1
+}

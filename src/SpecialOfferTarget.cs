@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public enum SpecialOfferTarget
+{
+    any,
+    spender,
+    nonSpender
+}
