@@ -80,7 +80,7 @@ public class ModeHunt : Mode
             LocationConfig locConfig = Databases.LocationDB.GetLocationConfig(this._config.LocationId);
             if (locConfig.IsValid())
             {
-                List<FishConfig> notSpecialFishConfigs = locConfig.GetRegularFishConfigs().FindAll(fc => fc.Rarity < Rating.epic);
+                List<FishConfig> notSpecialFishConfigs = locConfig.GetRegularFishConfigs().FindAll(fc => fc.Rarity < Rarity.Epic);
                 if (notSpecialFishConfigs.Count > 0)
                 {
                     // Seeding with Seed makes the random pick repeat for the same mode, so every

@@ -68,7 +68,7 @@ public abstract class News : IComparable, INews
     /// Reversed comparison so sorting puts the newest news first; non-news objects compare as
     /// equal.
     /// </summary>
-    public int CompareTo(Object o)
+    public int CompareTo(object o)
     {
         News n = o as News;
         if (n != null)

@@ -8,7 +8,7 @@ public static class RewardFactory
   /// Builds a reward from its config. It returns null for unknown ids, invalid or unsupported
   /// types, or unparsable data.
   /// </summary>
-  public static IReward Create(string id, EventContextIncome e)
+  public static IReward Create(string id, EventContextIncome e = null)
   {
     var rc = Databases.RewardDB.GetRewardConfig(id);
 

@@ -20,10 +20,10 @@ public class TournamentDatabase : IDatabase
         return "Tournament";
     }
 
-    public void ParseConfig(string config)
+    public void ParseConfig(string configText)
     {
         _tournamentDatabase = new Dictionary<string, TournamentConfig>();
-        CSVData csv = new CSVData(config, '\t');
+        CSVData csv = new CSVData(configText, '\t');
         for (int i = 0; i < csv.Count; i++)
         {
             // Disabled rows are dropped entirely and later report Invalid from lookups.

@@ -39,6 +39,6 @@ public class WidgetCreditsEntry : MonoBehaviour
     {
         Language curLangage = LocalizationManager.Language;
         // Every language other than English gets the French string.
-        return curLangage == Language.En ? config.EnglishString : config.FrenchString;
+        return curLangage == Language.english ? config.EnglishString : config.FrenchString;
     }
 }

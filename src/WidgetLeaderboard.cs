@@ -134,7 +134,7 @@ public abstract class WidgetLeaderboardEntry : MonoBehaviour
     private TextMeshProUGUI _position = null;
 
     [SerializeField]
-    private LeaderboardEntryFormat _format = LeaderboardEntryFormat.number;
+    private LeaderboardEntryFormat _format = LeaderboardEntryFormat.normal;
 
     [SerializeField]
     private WidgetRating _rating = null;

@@ -101,9 +101,8 @@ public class WidgetLeaderboardTournamentEntry : WidgetLeaderboardRankedEntry
         var mh = _tournamentEntry.Mode as ModeHunt;
         if (mh != null)
         {
-            // Average per hunted fish, so the rating matches a single fish's scale. Example:
-            // adjusted 4.5 over 3 fish rates 1.5.
-            float v = GetAdjustedScore(score) / mh.FishHunted.Length;
+            // A hunt targets a single fish, so the adjusted score is that fish's rating.
+            float v = GetAdjustedScore(score);
             UpdateRating(v);
         }
     }

@@ -1,0 +1,37 @@
+using UnityEngine;
+
+/// <summary>
+/// The boot scene's script: loads the config tables and the saved player, starts the game's managers
+/// and opens the worlds screen. The player is saved when the game pauses or quits.
+/// </summary>
+public class Boot : MonoBehaviour {
+
+    void Start() {
+        Databases.Load();
+        Player.LoadCurrent();
+        new GameObject("CameraGUI").AddComponent<CameraGUI>();
+
+        // The persistent managers the rest of the game relies on, created once.
+        TimerManager timers = TimerManager.Instance;
+        GlobalTimeManager clock = GlobalTimeManager.Instance;
+        BackendManager backend = BackendManager.Instance;
+        SocialManager social = SocialManager.Instance;
+        NotificationManager notifications = NotificationManager.Instance;
+        RewardManager rewards = RewardManager.Instance;
+        MuseumManager museums = MuseumManager.Instance;
+        BountiesManager bounties = BountiesManager.Instance;
+        TournamentManager tournaments = TournamentManager.Instance;
+
+        LoadingManager.Instance.Load(new LoadConfigMenu(LoadConfigMenu.NextMenuPage.world));
+    }
+
+    void OnApplicationPause(bool paused) {
+        if (paused) {
+            Player.Current.Save();
+        }
+    }
+
+    void OnApplicationQuit() {
+        Player.Current.Save();
+    }
+}

@@ -1,0 +1,4 @@
+// A namespace that a using line names; the game declares nothing in it here.
+namespace Core.Config
+{
+}

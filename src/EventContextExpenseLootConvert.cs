@@ -1,0 +1,7 @@
+public class EventContextExpenseLootConvert : EventContextExpense
+{
+    public EventContextExpenseLootConvert(Price price)
+        : base(EventContextAction.lootConvert, price)
+    {
+    }
+}

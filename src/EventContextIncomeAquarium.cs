@@ -1,0 +1,7 @@
+public class EventContextIncomeAquarium : EventContextIncome
+{
+    public EventContextIncomeAquarium()
+        : base(EventContextAction.aquariumFishSold)
+    {
+    }
+}

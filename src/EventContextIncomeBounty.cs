@@ -1,0 +1,7 @@
+public class EventContextIncomeBounty : EventContextIncome
+{
+    public EventContextIncomeBounty()
+        : base(EventContextAction.bountyRedeemed)
+    {
+    }
+}

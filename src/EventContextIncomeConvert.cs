@@ -1,0 +1,7 @@
+public class EventContextIncomeConvert : EventContextIncome
+{
+    public EventContextIncomeConvert()
+        : base(EventContextAction.lootConvert)
+    {
+    }
+}

@@ -1,0 +1,7 @@
+public class EventContextIncomeFishBookReward : EventContextIncome
+{
+    public EventContextIncomeFishBookReward()
+        : base(EventContextAction.fishBookReward)
+    {
+    }
+}

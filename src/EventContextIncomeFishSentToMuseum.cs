@@ -1,0 +1,7 @@
+public class EventContextIncomeFishSentToMuseum : EventContextIncome
+{
+    public EventContextIncomeFishSentToMuseum()
+        : base(EventContextAction.fishSentToMuseum)
+    {
+    }
+}

@@ -1,0 +1,7 @@
+public class EventContextIncomeFishSold : EventContextIncome
+{
+    public EventContextIncomeFishSold()
+        : base(EventContextAction.fishSold)
+    {
+    }
+}

@@ -1,0 +1,7 @@
+public class EventContextIncomeGearSold : EventContextIncome
+{
+    public EventContextIncomeGearSold()
+        : base(EventContextAction.gearSold)
+    {
+    }
+}

@@ -1,0 +1,7 @@
+public class EventContextIncomeMuseumCollect : EventContextIncome
+{
+    public EventContextIncomeMuseumCollect()
+        : base(EventContextAction.museumCollect)
+    {
+    }
+}

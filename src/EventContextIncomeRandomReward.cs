@@ -1,0 +1,7 @@
+public class EventContextIncomeRandomReward : EventContextIncome
+{
+    public EventContextIncomeRandomReward()
+        : base(EventContextAction.randomReward)
+    {
+    }
+}

@@ -1,0 +1,7 @@
+public class EventContextIncomeTournament : EventContextIncome
+{
+    public EventContextIncomeTournament()
+        : base(EventContextAction.tournamentReward)
+    {
+    }
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// What LoadingManager.Load opens.
+/// </summary>
+public abstract class LoadConfig
+{
+}

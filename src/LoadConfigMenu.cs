@@ -1,0 +1,17 @@
+/// <summary>
+/// Opens the menus at a page.
+/// </summary>
+public class LoadConfigMenu : LoadConfig
+{
+    public enum NextMenuPage
+    {
+        world
+    }
+
+    public LoadConfigMenu(NextMenuPage page)
+    {
+        Page = page;
+    }
+
+    public NextMenuPage Page { get; private set; }
+}

@@ -1,0 +1,111 @@
+using UnityEngine;
+using TMPro;
+
+/// <summary>
+/// One piece of gear: icon, title, charge, and an equip button while it is owned and not
+/// equipped.
+/// </summary>
+public class WidgetGear : MonoBehaviour
+{
+    [SerializeField]
+    private WidgetLocalizedText _title;
+
+    [SerializeField]
+    private RectTransform _icon;
+
+    [SerializeField]
+    private TextMeshProUGUI _charge;
+
+    [SerializeField]
+    private GameObject _equipped;
+
+    [SerializeField]
+    private WidgetButton _equipButton;
+
+    private Gear _gear;
+
+    public static WidgetGear Create(Gear gear)
+    {
+        GameObject prefab = Instantiate(Resources.Load(typeof(WidgetGear).ToString())) as GameObject;
+        WidgetGear widget = prefab.GetComponent<WidgetGear>();
+        widget.Setup(gear);
+        return widget;
+    }
+
+    public void Setup(Gear gear)
+    {
+        _gear = gear;
+
+        if (_title != null)
+        {
+            _title.SetText(gear.Config.GetTitle());
+        }
+
+        if (_icon != null)
+        {
+            GameObject icon = ImageHelper.CreateImage(gear.GearId, ImageHelper.FailMode.useDefault);
+            if (icon != null)
+            {
+                icon.transform.SetParent(_icon, false);
+            }
+        }
+
+        if (_charge != null)
+        {
+            _charge.text = gear.Charge == int.MaxValue ? InlineSpriteHelper.GetTMProSprite(InlineSpriteHelper.INFINITE) : gear.Charge.ToString();
+        }
+
+        Refresh();
+    }
+
+    private void Awake()
+    {
+        if (_equipButton != null)
+        {
+            _equipButton.OnClick.AddListener(Equip);
+        }
+    }
+
+    private void OnEnable()
+    {
+        GameEvents.GearEquippedChangedEvent += OnGearEquippedChanged;
+    }
+
+    private void OnDisable()
+    {
+        GameEvents.GearEquippedChangedEvent -= OnGearEquippedChanged;
+    }
+
+    private void OnGearEquippedChanged(Gear gear)
+    {
+        if (_gear != null && gear.Type == _gear.Type)
+        {
+            Refresh();
+        }
+    }
+
+    private void Refresh()
+    {
+        Gear equipped = Player.Current.Gear.GetEquippedByType(_gear.Type);
+        bool isEquipped = equipped != null && equipped.UID == _gear.UID;
+        bool owned = Player.Current.Gear.GetInventoryById(_gear.GearId).Exists(g => g.UID == _gear.UID);
+
+        if (_equipped != null)
+        {
+            _equipped.SetActive(isEquipped);
+        }
+
+        if (_equipButton != null)
+        {
+            _equipButton.gameObject.SetActive(owned && !isEquipped);
+        }
+    }
+
+    public void Equip()
+    {
+        if (_gear != null)
+        {
+            Player.Current.Gear.TryEquip(_gear.UID);
+        }
+    }
+}

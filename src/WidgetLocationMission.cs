@@ -1,0 +1,29 @@
+using UnityEngine;
+
+/// <summary>
+/// How far the player is through a location's missions.
+/// </summary>
+public class WidgetLocationMission : MonoBehaviour
+{
+    [SerializeField]
+    private WidgetProgressBar _progress;
+
+    [SerializeField]
+    private GameObject _complete;
+
+    public void Setup(LocationConfig location)
+    {
+        float progression = Player.Current.Progress.GetMissionClaimedProgression(location);
+
+        if (_progress != null)
+        {
+            _progress.Fill = progression;
+            _progress.Text = Mathf.RoundToInt(progression * 100f) + "%";
+        }
+
+        if (_complete != null)
+        {
+            _complete.SetActive(progression >= 1f);
+        }
+    }
+}

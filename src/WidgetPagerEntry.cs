@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Marks one page of a WidgetPager.
+/// </summary>
+public class WidgetPagerEntry : MonoBehaviour
+{
+}

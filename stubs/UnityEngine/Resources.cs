@@ -1,0 +1,193 @@
+// Stands in for UnityEngine.Resources: files beside the assemblies under Resources/ are TextAssets; prefabs are
+// templates built from Resources/Prefabs.txt (Name, Script, Fields: the script's serialized values as
+// field=value;field=value) or from a component type of that name.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+
+namespace UnityEngine
+{
+    public static class Resources
+    {
+        const int TemplateDepth = 3;
+        static readonly Dictionary<string, Object> _cache = new Dictionary<string, Object>();
+        static readonly Dictionary<string, Type> _types = new Dictionary<string, Type>();
+        static Dictionary<string, string[]> _prefabs;
+
+        static string Folder { get { return Path.Combine(AppContext.BaseDirectory, "Resources"); } }
+
+        public static Object Load(string path)
+        {
+            Object asset;
+            if (_cache.TryGetValue(path, out asset)) return asset;
+            asset = LoadFile(path);
+            if (asset == null)
+            {
+                string[] row;
+                if (Prefabs.TryGetValue(path, out row))
+                {
+                    string script = row.Length > 1 ? row[1].Trim() : "";
+                    Type type = script.Length > 0 ? ComponentType(script) : null;
+                    if (script.Length > 0 && type == null) Debug.LogWarning("Resources: no component type " + script + " for prefab " + path);
+                    else asset = Template(path, type, row.Length > 2 ? row[2].Trim() : "");
+                }
+                else
+                {
+                    Type type = ComponentType(path);
+                    if (type != null) asset = Template(path, type);
+                }
+            }
+            if (asset != null) _cache[path] = asset;
+            return asset;
+        }
+
+        public static T Load<T>(string path) where T : Object { return Load(path) as T; }
+        public static Object Load(string path, Type systemTypeInstance)
+        {
+            Object asset = Load(path);
+            return asset != null && systemTypeInstance.IsInstanceOfType(asset) ? asset : null;
+        }
+
+        public static void UnloadUnusedAssets() { }
+
+        internal static void Clear()
+        {
+            _cache.Clear();
+            _prefabs = null;
+        }
+
+        static TextAsset LoadFile(string path)
+        {
+            string dir = Path.Combine(Folder, Path.GetDirectoryName(path));
+            if (!Directory.Exists(dir)) return null;
+            string file = Array.Find(Directory.GetFiles(dir), f => Path.GetFileNameWithoutExtension(f) == Path.GetFileName(path));
+            if (file == null) return null;
+            TextAsset asset = new TextAsset(File.ReadAllBytes(file));
+            asset.name = Path.GetFileName(path);
+            return asset;
+        }
+
+        static Dictionary<string, string[]> Prefabs
+        {
+            get
+            {
+                if (_prefabs != null) return _prefabs;
+                _prefabs = new Dictionary<string, string[]>();
+                string file = Path.Combine(Folder, "Prefabs.txt");
+                if (!File.Exists(file)) return _prefabs;
+                string[] lines = File.ReadAllLines(file);
+                for (int i = 1; i < lines.Length; i++)
+                {
+                    string[] cols = lines[i].Split('\t');
+                    if (cols[0].Trim().Length > 0) _prefabs[cols[0].Trim()] = cols;
+                }
+                return _prefabs;
+            }
+        }
+
+        // A component type by full name, else by simple name (UnityEngine.UI.Image as "Image").
+        static Type ComponentType(string name)
+        {
+            Type found;
+            if (!_types.TryGetValue(name, out found)) found = _types[name] = FindComponentType(name);
+            return found;
+        }
+
+        static Type FindComponentType(string name)
+        {
+            Type byName = null;
+            foreach (Assembly asm in AppDomain.CurrentDomain.GetAssemblies())
+            {
+                if (asm != typeof(Object).Assembly && Array.Find(asm.GetReferencedAssemblies(), n => n.Name == typeof(Object).Assembly.GetName().Name) == null) continue;
+                Type t = asm.GetType(name);
+                if (t != null && typeof(Component).IsAssignableFrom(t) && !t.IsAbstract) return t;
+                if (byName != null) continue;
+                Type[] types;
+                try { types = asm.GetTypes(); }
+                catch (ReflectionTypeLoadException e) { types = e.Types; }
+                foreach (Type u in types)
+                {
+                    if (u != null && u.Name == name && typeof(Component).IsAssignableFrom(u) && !u.IsAbstract) { byName = u; break; }
+                }
+            }
+            return byName;
+        }
+
+        // A template: an asset GameObject named after the prefab holding the script, whose serialized
+        // Component and GameObject fields get child objects holding that component.
+        static GameObject Template(string name, Type script, string values = "")
+        {
+            EngineLoop._building++;
+            try
+            {
+                GameObject go = new GameObject(name);
+                if (script != null) go.AddComponent(script);
+                FillObject(go, 1);
+                foreach (string pair in values.Split(';', StringSplitOptions.RemoveEmptyEntries))
+                {
+                    string[] kv = pair.Split('=', 2);
+                    Component c = go.GetComponent(script);
+                    FieldInfo f = System.Linq.Enumerable.FirstOrDefault(Object.SerializedFields(script), x => x.Name == kv[0].Trim());
+                    if (f == null) Debug.LogWarning("Resources: no field " + kv[0] + " on prefab " + name);
+                    else f.SetValue(c, f.FieldType.IsEnum ? Enum.Parse(f.FieldType, kv[1]) : Convert.ChangeType(kv[1], f.FieldType, System.Globalization.CultureInfo.InvariantCulture));
+                }
+                return go;
+            }
+            finally { EngineLoop._building--; }
+        }
+
+        // Fills the object's components (the script and what it requires).
+        static void FillObject(GameObject go, int depth)
+        {
+            foreach (Component c in go._components.ToArray()) if (!(c is Transform)) Fill(c, depth);
+        }
+
+        static void Fill(object target, int depth)
+        {
+            Component owner = target as Component;
+            foreach (FieldInfo f in Object.SerializedFields(target.GetType()))
+            {
+                if (f.GetValue(target) != null) continue;
+                Type ft = f.FieldType;
+                if (ft == typeof(GameObject) || (typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract))
+                {
+                    if ((object)owner == null) continue;
+                    GameObject child = new GameObject(f.Name);
+                    child.transform.Attach(owner.transform, false);
+                    if (ft == typeof(GameObject)) { f.SetValue(target, child); continue; }
+                    Component c = typeof(Transform).IsAssignableFrom(ft) ? child.transform : child.AddComponent(ft);
+                    f.SetValue(target, c);
+                    if (depth < TemplateDepth) FillObject(child, depth + 1);
+                }
+                else if (ft.IsArray) f.SetValue(target, Array.CreateInstance(ft.GetElementType(), 0));
+                else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(target, Activator.CreateInstance(ft));
+                else if (!ft.IsValueType && !typeof(Object).IsAssignableFrom(ft) && ft != typeof(string) && depth < TemplateDepth)
+                {
+                    object value = Object.NewInstance(ft);
+                    f.SetValue(target, value);
+                    Fill(value, depth + 1);
+                }
+            }
+        }
+    }
+
+    public class TextAsset : Object
+    {
+        readonly byte[] _bytes;
+        public TextAsset() : this("") { }
+        public TextAsset(string text) { _bytes = System.Text.Encoding.UTF8.GetBytes(text); }
+        internal TextAsset(byte[] bytes) { _bytes = bytes; }
+        public string text
+        {
+            get
+            {
+                int start = _bytes.Length >= 3 && _bytes[0] == 0xEF && _bytes[1] == 0xBB && _bytes[2] == 0xBF ? 3 : 0;
+                return System.Text.Encoding.UTF8.GetString(_bytes, start, _bytes.Length - start);
+            }
+        }
+        public byte[] bytes { get { return _bytes; } }
+        public override string ToString() { return text; }
+    }
+}
