@@ -36,8 +36,10 @@ public class ContentWorlds : ContentMenu {
     // - MonoBehaviour implementation -
     void Start() {
         if (_pager != null) {
-            // Load all staged content (mini worlds)
+            // Load all staged content (mini worlds); only those with a menu get a page, so page
+            // indices are list indices.
             _worlds = new List<WorldConfig>(Databases.WorldDB.GetWorldConfigs());
+            _worlds.RemoveAll(w => w.GetMenu() == null);
 
             // Get latest location id unlocked
             string latestLocationId = Player.Current.Progress.GetLatestLocationId();
@@ -52,8 +54,6 @@ public class ContentWorlds : ContentMenu {
             int index = 0;
             foreach (WorldConfig wc in _worlds) {
                 GameObject menu = wc.GetMenu();
-                // Worlds without a menu prefab get no page, so page indices only equal list
-                // indices when every world has one; index counts added pages only.
                 if (menu != null) {
                     GameObject entry = Instantiate(menu) as GameObject;
                     _pager.Add(entry.AddComponent<WidgetPagerEntry>());

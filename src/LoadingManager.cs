@@ -13,6 +13,7 @@ public class LoadingManager : AutoSingleton<LoadingManager>
             GameManager.Leave();
             MenuManager.Instance.Clear();
             MenuManager.Instance.Push(MenuContent.Create(ContentWorlds.Create()));
+            GameEvents.OnMainMenuShown();
         }
         else if (config is LoadConfigGame)
         {

@@ -33,14 +33,15 @@ public class LootSpawner : MonoBehaviour {
             // gives 1, 0 gives none.
             int spawnCount = Mathf.RoundToInt(Mathf.Sqrt(amount));
 
-            // Create simple canvas for MovingBodies
-            MenuCanvas canvas = MenuCanvas.Create(PopupManager.Instance.GetDepth() + 1);
+            MenuCanvas canvas = null;
 
             // Reference configuration
             LootConfig lc = Databases.LootDB.GetLootConfig(_lootId);
 
             if(lc.IsValid()) {
                 for(int i = 0; i < spawnCount; ++i) {
+                    // Create simple canvas for MovingBodies
+                    if (canvas == null) canvas = MenuCanvas.Create(PopupManager.Instance.GetDepth() + 1);
                     LootItemVisual ic = LootItemVisual.Create(_lootId);
                     // Parenting to the canvas is deferred a frame, so the item stays hidden until
                     // then.

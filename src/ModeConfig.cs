@@ -10,7 +10,7 @@ public struct ModeConfig
     /// <summary>
     /// Validity is decided by the Id alone, so a config whose Id is "invalid" counts as invalid.
     /// </summary>
-    public static ModeConfig Invalid = new ModeConfig { Id = "invalid" };
+    public static ModeConfig Invalid = new ModeConfig { Id = "invalid", Type = ModeType.invalid };
 
     /// <summary>
     /// Falls back to a per-type key such as "txt_modeHunt" when no key exists for this mode's own

@@ -42,17 +42,24 @@ public class PlayerTournamentsProfile : Profile {
 		return tournaments;
 	}
 
+	/// <summary>
+	/// A tournament without a mode (an unknown mode id) is not saved, as it would not load.
+	/// </summary>
 	public override Hashtable ToJsonData() {
 		Hashtable data = new Hashtable();
 		ArrayList current = new ArrayList();
 		foreach(Tournament t in _current.Values) {
-			current.Add(t.ToJsonData());
+			if(t.Mode != null) {
+				current.Add(t.ToJsonData());
+			}
 		}
 		data["Current"] = current;
 
 		ArrayList past = new ArrayList();
 		foreach(Tournament t in _past) {
-			past.Add(t.ToJsonData());
+			if(t.Mode != null) {
+				past.Add(t.ToJsonData());
+			}
 		}
 		data["Past"] = past;
 		return data;

@@ -15,8 +15,9 @@ public static class PurchaseHelper
     }
 
     /// <summary>
-    /// Removes the price from the player's loot and calls onSuccess, or calls onFailure when the
-    /// player cannot afford it. Either callback may be null.
+    /// Removes the price from the player's loot and calls onSuccess, or calls onFailure on the next
+    /// frame when the player cannot afford it (callers disable their button after the call and
+    /// count on onFailure to enable it again). Either callback may be null.
     /// </summary>
     public static void TryExpense(Price price, Action onSuccess, Action onFailure, EventContext context)
     {
@@ -33,7 +34,7 @@ public static class PurchaseHelper
         }
         else if (onFailure != null)
         {
-            onFailure();
+            ProxyCoroutine.Instance.YieldAndExecute(onFailure);
         }
     }
 

@@ -13,11 +13,12 @@ public static class TimeUtil
 
     /// <summary>
     /// At most maxUnits units, from the largest one that is not zero, zero ones left out:
-    /// 93784 s gives "1d 2h" with 2 units and "1d" with 1; no time left gives "0s".
+    /// 93784 s gives "1d 2h" with 2 units and "1d" with 1; no time gives "0s". A negative time
+    /// (since an end) is shown by its size.
     /// </summary>
     public static LocalizedText FormatBuilder(float seconds, int maxUnits = 2)
     {
-        long remaining = (long)Mathf.Max(0f, seconds);
+        long remaining = (long)Mathf.Abs(seconds);
         List<string> parts = new List<string>();
         List<object> args = new List<object>();
         bool started = false;

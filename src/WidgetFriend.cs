@@ -120,6 +120,7 @@ public class WidgetFriend : MonoBehaviour
 
                 if (_rewardSpace != null)
                 {
+                    foreach (Transform view in _rewardSpace.transform) { Destroy(view.gameObject); }
                     IReward reward = RewardFactory.Create(_inviteEntry.RewardId);
                     GameObject rewardView = reward.GetExtendedView();
                     rewardView.transform.SetParent(_rewardSpace.transform, false);
@@ -144,6 +145,8 @@ public class WidgetFriend : MonoBehaviour
 
         // Leaderboard events arrive for every board, so any board other than progression is
         // ignored.
+        if(leaderboard != null && leaderboard.LeaderboardId != LeaderboardType.progression.ToString())
+            return;
         if(leaderboard != null && leaderboard.LeaderboardId == LeaderboardType.progression.ToString())
         {
             entry = leaderboard.Entries.Find(l => l.ValnevexId == Friend.ValnevexId);
@@ -154,8 +157,7 @@ public class WidgetFriend : MonoBehaviour
             }
         }
 
-        // The progress bar hides when the friend has no progression entry, including when a
-        // non-progression board arrives.
+        // The progress bar hides when the friend has no progression entry.
         if (_progress != null)
             _progress.gameObject.SetActive(entry != null);
     }

@@ -181,7 +181,7 @@ public class WidgetFriends : MonoBehaviour
 
     private void OnFriendRemovedFail(string id)
     {
-        AutoSingleton<PopupManager>.Instance.Push(PopupMessage.Create("txt_popupFriendsRemoveErrorTitle", new LocalizedText("txt_popupFriendsRemoveErrorDescr ", id)));
+        AutoSingleton<PopupManager>.Instance.Push(PopupMessage.Create("txt_popupFriendsRemoveErrorTitle", new LocalizedText("txt_popupFriendsRemoveErrorDescr", id)));
     }
     #endregion
 

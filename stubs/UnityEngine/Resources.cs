@@ -1,6 +1,7 @@
 // Stands in for UnityEngine.Resources: files beside the assemblies under Resources/ are TextAssets; prefabs are
 // templates built from Resources/Prefabs.txt (Name, Script, Fields: the script's serialized values as
-// field=value;field=value) or from a component type of that name.
+// field=value;field=value, a component field's value naming the script its child holds) or from a component type
+// of that name.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -131,6 +132,15 @@ namespace UnityEngine
                     Component c = go.GetComponent(script);
                     FieldInfo f = System.Linq.Enumerable.FirstOrDefault(Object.SerializedFields(script), x => x.Name == kv[0].Trim());
                     if (f == null) Debug.LogWarning("Resources: no field " + kv[0] + " on prefab " + name);
+                    else if (typeof(Component).IsAssignableFrom(f.FieldType))
+                    {
+                        // A component field (of an abstract type) gets a child holding the script named, filled
+                        // as that script's own prefab.
+                        GameObject child = new GameObject(f.Name);
+                        child.transform.Attach(go.transform, false);
+                        f.SetValue(c, child.AddComponent(ComponentType(kv[1].Trim())));
+                        FillObject(child, 1);
+                    }
                     else f.SetValue(c, f.FieldType.IsEnum ? Enum.Parse(f.FieldType, kv[1]) : Convert.ChangeType(kv[1], f.FieldType, System.Globalization.CultureInfo.InvariantCulture));
                 }
                 return go;
