@@ -51,7 +51,6 @@ namespace UnityEngine
             return asset != null && systemTypeInstance.IsInstanceOfType(asset) ? asset : null;
         }
 
-        public static void UnloadUnusedAssets() { }
 
         internal static void Clear()
         {

@@ -30,7 +30,7 @@ public class TournamentTests : GameTest
     }
     static void Enter(Tournament t) { Give(Coin, 50); Manager.EnterRankedTournament(t, null, null); }
     static GameObject Child(Component root, string name) => root.GetComponentsInChildren<Transform>(true).First(t => t.name == name).gameObject;
-    static bool Usable(GameObject button) => button.activeSelf && button.GetComponent<WidgetButton>().Button.interactable;
+    static bool Usable(GameObject b) => b.activeSelf && b.GetComponent<WidgetButton>().Button.interactable;
 
     static void Catch(FishConfig fish, float factor)
     {
@@ -103,7 +103,7 @@ public class TournamentTests : GameTest
         Assert.Null(ModeFactory.Create(new Hashtable { { "Id", "modeNope" } }));
 
         Databases.TournamentDB.ParseConfig("Enabled\tId\tModeId\tStartDate\tEndDate\tDuration\tRepeat\tTier1\n"
-            + "1\ttournamentOdd\tmodeNope\t2026-01-05 00:00\t2030-01-07 00:00\t10080\t10080\t1\n");
+            + "1\ttournamentOdd\tmodeNope\t2026-01-05 00:00\t2099-12-28 00:00\t10080\t10080\t1\n");
         BackendEvents.OnCloudProfileLoaded(false);
         Assert.NotNull(Current("tournamentOdd"));
         Assert.Single(Open(ContentTournaments.Create()).GetComponentsInChildren<WidgetTournament>());
@@ -215,7 +215,7 @@ public class TournamentTests : GameTest
         Boot();
         Tournament t = Current();
         Enter(t);
-        ServerAccount rival = Rival(t, "rivalPhone", 90000000, "french");
+        ServerAccount rival = Rival(t, "rival", 90000000, "french");
 
         Catch(Hunted(t), 0.5f);
         Assert.Empty(rival.Inbox);
@@ -315,7 +315,7 @@ public class TournamentTests : GameTest
         Assert.False(t.IsEntered);
 
         Give(Coin, 50);
-        Rival(t, "rivalPhone", 5);
+        Rival(t, "rival", 5);
         ranked.Enter();
         Assert.Equal(0, Loot(Coin));
         Catch(Hunted(t), 0.5f);
