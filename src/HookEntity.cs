@@ -12,11 +12,6 @@ public class HookEntity : Entity
         _hooked = entity;
     }
 
-    public void Release()
-    {
-        _hooked = null;
-    }
-
     /// <summary>
     /// Null when nothing is hooked or the hooked entity was destroyed.
     /// </summary>

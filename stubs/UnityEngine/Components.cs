@@ -34,8 +34,6 @@ namespace UnityEngine
         readonly Dictionary<int, string> _states = new Dictionary<int, string>();
 
         public void SetInteger(string name, int value) { _ints[name] = value; }
-        public int GetInteger(string name) { int v; return _ints.TryGetValue(name, out v) ? v : 0; }
-        public void SetBool(string name, bool value) { _bools[name] = value; }
         // As in Unity, GetBool also reads whether a trigger is set.
         public bool GetBool(string name) { bool v; return _bools.TryGetValue(name, out v) && v; }
         public void SetTrigger(string name) { _bools[name] = true; }

@@ -54,7 +54,6 @@ namespace UnityEngine
             Data.Floats.Remove(key);
             Data.Strings.Remove(key);
         }
-        public static void DeleteAll() { _store = new Store(); }
 
         public static void Save()
         {

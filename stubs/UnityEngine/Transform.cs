@@ -72,7 +72,6 @@ namespace UnityEngine
             }
         }
 
-        public int GetSiblingIndex() { List<Transform> s = Siblings; return s != null ? s.IndexOf(this) : 0; }
         public void SetSiblingIndex(int index)
         {
             List<Transform> s = Siblings;
