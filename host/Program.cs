@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 // Plays the Unity player: boots the game on the engine stand-in, then drives it from standard input.
@@ -65,7 +66,6 @@ public static class Program
         foreach (Component c in t.GetComponents<Component>())
         {
             if (c is TMPro.TextMeshProUGUI tmp && !string.IsNullOrEmpty(tmp.text)) shows += " \"" + tmp.text + "\"";
-            else if (c is Text text && !string.IsNullOrEmpty(text.text)) shows += " \"" + text.text + "\"";
             else if (c is Image image && image.sprite != null) shows += " (sprite " + image.sprite.name + ")";
             else if (c is Button button) shows += button.interactable ? " [button]" : " [button, not interactable]";
         }
@@ -106,7 +106,7 @@ public static class Program
             Console.WriteLine("no active button named " + name);
             return;
         }
-        go.GetComponent<Button>().onClick.Invoke();
+        go.GetComponent<Button>().OnPointerClick(new PointerEventData());
         EngineLoop.Run(2);
     }
 

@@ -8,11 +8,4 @@ public struct AchievementConfig
     public StatsType Stat;
     public int Target;
     public string RewardId;
-
-    public static AchievementConfig Invalid = new AchievementConfig { Id = "invalid", Stat = StatsType.invalid };
-
-    public bool IsValid()
-    {
-        return !string.IsNullOrEmpty(Id) && Id != Invalid.Id;
-    }
 }

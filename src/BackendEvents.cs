@@ -12,7 +12,6 @@ public static class BackendEvents
     public static event Action<IReward, bool> MessageRewardClaimedEvent;
     public static void OnMessageRewardClaimed(IReward reward, bool isSilentReward) { if (MessageRewardClaimedEvent != null) MessageRewardClaimedEvent(reward, isSilentReward); }
     public static event Action<IReward> TapjoyMessageRewardClaimedEvent;
-    public static void OnTapjoyMessageRewardClaimed(IReward reward) { if (TapjoyMessageRewardClaimedEvent != null) TapjoyMessageRewardClaimedEvent(reward); }
     public static event Action<List<ValnevexFriend>> FriendsValnevexLoadedEvent;
     public static void OnFriendsValnevexLoaded(List<ValnevexFriend> friends) { if (FriendsValnevexLoadedEvent != null) FriendsValnevexLoadedEvent(friends); }
     public static event Action<string> FriendsValnevexLoadingFailedEvent;

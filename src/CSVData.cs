@@ -85,6 +85,22 @@ public class CSVData
         return false;
     }
 
+    /// <summary>
+    /// A comma-separated cell, its items trimmed; empty items are dropped.
+    /// </summary>
+    public List<string> GetList(int row, string column)
+    {
+        List<string> list = new List<string>();
+        foreach (string item in GetString(row, column).Split(','))
+        {
+            if (item.Trim() != string.Empty)
+            {
+                list.Add(item.Trim());
+            }
+        }
+        return list;
+    }
+
     public int TryGetInt(int row, string column, int defaultValue)
     {
         return TryGetInt(row, column, defaultValue, false);

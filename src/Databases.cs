@@ -23,11 +23,6 @@ public static class Databases
     public static AchievementDatabase AchievementDB { get; private set; }
     public static RandomRewardDatabase RandomRewardDB { get; private set; }
 
-    static Databases()
-    {
-        Load();
-    }
-
     /// <summary>
     /// Recreates every database from its table. GearDB comes before RewardDB, whose parse adds
     /// rewards for the gear.

@@ -1,15 +1,7 @@
 /// <summary>
-/// Why an inventory changed: the category and the action of the change.
+/// Why an inventory changed, passed along with the change. Nothing reads a context's details, so
+/// the subclasses keep none of the values their callers give them.
 /// </summary>
 public abstract class EventContext
 {
-    protected EventContext(EventContextCategory category, EventContextAction action)
-    {
-        Category = category;
-        Action = action;
-    }
-
-    public EventContextCategory Category { get; private set; }
-
-    public EventContextAction Action { get; private set; }
 }

@@ -1,7 +1,6 @@
 public class EventContextExpenseLootConvert : EventContextExpense
 {
     public EventContextExpenseLootConvert(Price price)
-        : base(EventContextAction.lootConvert, price)
     {
     }
 }

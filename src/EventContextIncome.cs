@@ -3,8 +3,4 @@
 /// </summary>
 public abstract class EventContextIncome : EventContext
 {
-    protected EventContextIncome(EventContextAction action, EventContextCategory category = EventContextCategory.inGameIncome)
-        : base(category, action)
-    {
-    }
 }

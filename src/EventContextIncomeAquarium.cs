@@ -1,7 +1,3 @@
 public class EventContextIncomeAquarium : EventContextIncome
 {
-    public EventContextIncomeAquarium()
-        : base(EventContextAction.aquariumFishSold)
-    {
-    }
 }

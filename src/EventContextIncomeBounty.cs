@@ -1,7 +1,3 @@
 public class EventContextIncomeBounty : EventContextIncome
 {
-    public EventContextIncomeBounty()
-        : base(EventContextAction.bountyRedeemed)
-    {
-    }
 }

@@ -1,7 +1,3 @@
 public class EventContextIncomeConvert : EventContextIncome
 {
-    public EventContextIncomeConvert()
-        : base(EventContextAction.lootConvert)
-    {
-    }
 }

@@ -1,7 +1,3 @@
 public class EventContextIncomeFishBookReward : EventContextIncome
 {
-    public EventContextIncomeFishBookReward()
-        : base(EventContextAction.fishBookReward)
-    {
-    }
 }

@@ -1,7 +1,3 @@
 public class EventContextIncomeFishSentToMuseum : EventContextIncome
 {
-    public EventContextIncomeFishSentToMuseum()
-        : base(EventContextAction.fishSentToMuseum)
-    {
-    }
 }

@@ -1,7 +1,3 @@
 public class EventContextIncomeFishSold : EventContextIncome
 {
-    public EventContextIncomeFishSold()
-        : base(EventContextAction.fishSold)
-    {
-    }
 }

@@ -1,7 +1,3 @@
 public class EventContextIncomeGearSold : EventContextIncome
 {
-    public EventContextIncomeGearSold()
-        : base(EventContextAction.gearSold)
-    {
-    }
 }

@@ -1,7 +1,3 @@
 public class EventContextIncomeMuseumCollect : EventContextIncome
 {
-    public EventContextIncomeMuseumCollect()
-        : base(EventContextAction.museumCollect)
-    {
-    }
 }

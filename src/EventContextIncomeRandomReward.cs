@@ -1,7 +1,3 @@
 public class EventContextIncomeRandomReward : EventContextIncome
 {
-    public EventContextIncomeRandomReward()
-        : base(EventContextAction.randomReward)
-    {
-    }
 }

@@ -1,7 +1,3 @@
 public class EventContextIncomeTournament : EventContextIncome
 {
-    public EventContextIncomeTournament()
-        : base(EventContextAction.tournamentReward)
-    {
-    }
 }

@@ -1,10 +1,6 @@
 public class EventContextIncomeVideoReward : EventContextIncome
 {
     public EventContextIncomeVideoReward(PlacementId placementId)
-        : base(EventContextAction.videoRewardClaimed)
     {
-        PlacementId = placementId;
     }
-
-    public PlacementId PlacementId { get; private set; }
 }

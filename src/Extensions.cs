@@ -26,10 +26,6 @@ public static class Extensions
     /// </summary>
     public static string Localize(this string id)
     {
-        if (string.IsNullOrEmpty(id) || !LocalizationManager.HasKey(id))
-        {
-            return id;
-        }
         return LocalizationManager.GetString(id, LocalizationManager.Language);
     }
 

@@ -25,16 +25,9 @@ public class FishBookDatabase : IDatabase
                 {
                     Id = id,
                     WorldId = csv.GetString(i, "WorldId"),
-                    Fishes = new List<string>(),
+                    Fishes = csv.GetList(i, "Fishes"),
                     Rewards = new Dictionary<Rating, string>()
                 };
-                foreach (string fishId in csv.GetString(i, "Fishes").Split(','))
-                {
-                    if (fishId.Trim() != string.Empty)
-                    {
-                        fb.Fishes.Add(fishId.Trim());
-                    }
-                }
                 foreach (Rating rating in Enum.GetValues(typeof(Rating)))
                 {
                     string rewardId = csv.GetString(i, "Reward" + rating);

@@ -20,15 +20,6 @@ public class FishDatabase : IDatabase
             if (id != string.Empty)
             {
                 string worldId = csv.GetString(i, "WorldId");
-                List<string> locationIds = new List<string>();
-                foreach (string locationId in csv.GetString(i, "LocationIds").Split(','))
-                {
-                    if (locationId.Trim() != string.Empty)
-                    {
-                        locationIds.Add(locationId.Trim());
-                    }
-                }
-
                 FishFood food = new FishFood(
                     EnumUtil.Parse<FoodType>(csv.GetString(i, "FoodType"), FoodType.invalid, true),
                     EnumUtil.Parse<Rarity>(csv.GetString(i, "FoodRarity"), Rarity.None, true),
@@ -41,7 +32,7 @@ public class FishDatabase : IDatabase
                     Rarity = EnumUtil.Parse<Rarity>(csv.GetString(i, "Rarity"), Rarity.None, true),
                     Element = EnumUtil.Parse<Element>(csv.GetString(i, "Element"), Element.None, true),
                     WorldId = worldId,
-                    LocationIds = locationIds,
+                    LocationIds = csv.GetList(i, "LocationIds"),
                     MinLength = csv.TryGetFloat(i, "MinLength", 0),
                     MaxLength = csv.TryGetFloat(i, "MaxLength", 0),
                     MinMass = csv.TryGetFloat(i, "MinMass", 0),

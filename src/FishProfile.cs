@@ -52,6 +52,10 @@ public class FishProfile : IComparable<FishProfile> {
 		return other == null ? 1 : _factor.CompareTo(other._factor);
 	}
 
+	public float GetFactor() {
+		return _factor;
+	}
+
 	public Rating GetRating() {
 		return FishFactory.FishGeneration.ComputeRatingFromFactor(_factor);
 	}

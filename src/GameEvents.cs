@@ -8,7 +8,6 @@ using System.Collections.Generic;
 public static class GameEvents
 {
     public static event Action<bool> GamePausedEvent;
-    public static void OnGamePaused(bool paused) { if (GamePausedEvent != null) GamePausedEvent(paused); }
     public static event Action<string, MovingBody> LootSpawnedEvent;
     public static void OnLootSpawned(string lootId, MovingBody body) { if (LootSpawnedEvent != null) LootSpawnedEvent(lootId, body); }
     public static event Action<string> LootCollectedEvent;
@@ -32,7 +31,6 @@ public static class GameEvents
     public static event Action<Gear> GearEquippedChangedEvent;
     public static void OnGearEquippedChanged(Gear gear) { if (GearEquippedChangedEvent != null) GearEquippedChangedEvent(gear); }
     public static event Action<Gear, Price> GearUpgradedEvent;
-    public static void OnGearUpgraded(Gear gear, Price price) { if (GearUpgradedEvent != null) GearUpgradedEvent(gear, price); }
     public static event Action<Gear, int> GearRefillEvent;
     public static void OnGearRefill(Gear gear, int amount) { if (GearRefillEvent != null) GearRefillEvent(gear, amount); }
     public static event Action<Gear> GearSoldEvent;
@@ -98,7 +96,6 @@ public static class GameEvents
     public static event Action<IReward> InviteRewardRedeemedEvent;
     public static void OnInviteRewardRedeemed(IReward reward) { if (InviteRewardRedeemedEvent != null) InviteRewardRedeemedEvent(reward); }
     public static event Action<PowerupConfig> PowerupReceivedEvent;
-    public static void OnPowerupReceived(PowerupConfig powerup) { if (PowerupReceivedEvent != null) PowerupReceivedEvent(powerup); }
     public static event Action<string, bool> ShopVisitedEvent;
     public static void OnShopVisited(string shopId, bool isInGameShop) { if (ShopVisitedEvent != null) ShopVisitedEvent(shopId, isInGameShop); }
     public static event Action<ProductConfig> ProductPurchaseEvent;

@@ -1,15 +1,10 @@
 /// <summary>
-/// A fixed power for a gear reward; a scale of -1 means none was given.
+/// A fixed power that the reward table gives a gear reward. Gear has no powers, so nothing of it is
+/// kept.
 /// </summary>
 public class GearPowerFactoryData
 {
     public GearPowerFactoryData(string gearPowerId, float scale)
     {
-        GearPowerId = gearPowerId;
-        Scale = scale;
     }
-
-    public string GearPowerId { get; private set; }
-
-    public float Scale { get; private set; }
 }

@@ -129,8 +129,7 @@ public class LeaderboardsManager : AutoSingleton<LeaderboardsManager>
     /// </summary>
     private bool PostFishScore(FishProfile fp, LeaderboardEntry posted)
     {
-        // FishProfile keeps its factor to itself; its saved data holds it.
-        long score = Mathf.RoundToInt(JsonUtil.ExtractFloat(fp.ToJsonData(), "Factor", 0f) * FISH_SCORE_SCALE);
+        long score = Mathf.RoundToInt(fp.GetFactor() * FISH_SCORE_SCALE);
         if (posted != null && posted.Score >= score)
         {
             return false;

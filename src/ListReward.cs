@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -25,24 +26,20 @@ public class ListReward : Reward
 
     public override GameObject GetCompactView()
     {
-        WidgetList list = WidgetList.Create("ListReward");
-        foreach (IReward reward in _rewards)
-        {
-            GameObject view = reward.GetCompactView();
-            if (view != null)
-            {
-                list.Add(view);
-            }
-        }
-        return list.gameObject;
+        return CreateListView(reward => reward.GetCompactView());
     }
 
     public override GameObject GetExtendedView()
     {
+        return CreateListView(reward => reward.GetExtendedView());
+    }
+
+    private GameObject CreateListView(Func<IReward, GameObject> createView)
+    {
         WidgetList list = WidgetList.Create("ListReward");
         foreach (IReward reward in _rewards)
         {
-            GameObject view = reward.GetExtendedView();
+            GameObject view = createView(reward);
             if (view != null)
             {
                 list.Add(view);

@@ -7,12 +7,9 @@ public class LoadConfigAquarium : LoadConfig
     {
         Aquarium = aquarium;
         OwnerDisplayName = ownerDisplayName;
-        OwnerId = ownerId;
     }
 
     public AquariumProfile Aquarium { get; private set; }
 
     public string OwnerDisplayName { get; private set; }
-
-    public string OwnerId { get; private set; }
 }

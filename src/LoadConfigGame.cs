@@ -6,10 +6,7 @@ public class LoadConfigGame : LoadConfig
     public LoadConfigGame(GameConfig config, bool isTutorial)
     {
         GameConfig = config;
-        IsTutorial = isTutorial;
     }
 
     public GameConfig GameConfig { get; private set; }
-
-    public bool IsTutorial { get; private set; }
 }

@@ -10,8 +10,5 @@ public class LoadConfigMenu : LoadConfig
 
     public LoadConfigMenu(NextMenuPage page)
     {
-        Page = page;
     }
-
-    public NextMenuPage Page { get; private set; }
 }

@@ -11,11 +11,8 @@ public class LootItemVisual : MonoBehaviour
         return go.GetComponent<LootItemVisual>().Setup(lootId);
     }
 
-    public string LootId { get; private set; }
-
     private LootItemVisual Setup(string lootId)
     {
-        LootId = lootId;
         GameObject icon = ImageHelper.CreateImage(lootId + "Icon", ImageHelper.FailMode.useDefault);
         if (icon != null)
         {

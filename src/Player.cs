@@ -63,10 +63,6 @@ public class Player {
 	/// A player from a full save; missing parts (or null data) start empty.
 	/// </summary>
 	public static Player FromJsonData(Hashtable data) {
-		if(data == null) {
-			data = new Hashtable();
-		}
-
 		Player player = new Player();
 		// Some profiles read Player.Current while they load (a museum reads the fish book), so the
 		// player being built is current until its profiles exist.
@@ -103,8 +99,7 @@ public class Player {
 	}
 
 	private static Hashtable Part(Hashtable data, string key) {
-		Hashtable part = JsonUtil.ExtractHashtable(data, key);
-		return part != null ? part : new Hashtable();
+		return JsonUtil.ExtractHashtable(data, key, new Hashtable());
 	}
 
 	private T Add<T>(string key, T profile) where T : Profile {

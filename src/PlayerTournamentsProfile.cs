@@ -31,7 +31,7 @@ public class PlayerTournamentsProfile : Profile {
 				Hashtable td = o as Hashtable;
 				if(td != null) {
 					Tournament t = TournamentFactory.Create(td);
-					if(t.Config.Id != TournamentConfig.Invalid.Id && t.Mode != null && t.ScheduledEvent != null) {
+					if(t.Config.IsValid() && t.Mode != null && t.ScheduledEvent != null) {
 						tournaments.Add(t);
 					} else {
 						Debug.LogWarning("Unable to load a saved tournament");

@@ -16,14 +16,10 @@ public class Price
     public int Amount { get; private set; }
 
     /// <summary>
-    /// Null for null data; a table without values gives a free price.
+    /// A table without values gives a free price.
     /// </summary>
     public static Price FromJsonData(Hashtable data)
     {
-        if (data == null)
-        {
-            return null;
-        }
         return new Price(JsonUtil.ExtractString(data, "LootId", string.Empty), JsonUtil.ExtractInt(data, "Amount", 0));
     }
 

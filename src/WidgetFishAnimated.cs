@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// A fish's visual at a given scale, or fitted to its container when auto-scaled.
+/// A fish's visual at a given scale, or at its own size when auto-scaled.
 /// </summary>
 public class WidgetFishAnimated : MonoBehaviour
 {
@@ -14,9 +14,8 @@ public class WidgetFishAnimated : MonoBehaviour
 
     public void Setup(FishProfile profile)
     {
-        Setup(profile.Config);
         _scale = profile.GetVisualScale();
-        Refresh();
+        Setup(profile.Config);
     }
 
     public void Setup(FishConfig config)

@@ -10,7 +10,6 @@ public class WidgetLocalizedText : MonoBehaviour
     [SerializeField] private string _textId;
 
     private TextMeshProUGUI _label;
-    private LocalizedText _text;
 
     // A label whose prefab names a text id shows it from the start.
     void Awake()
@@ -36,8 +35,7 @@ public class WidgetLocalizedText : MonoBehaviour
     // A null text shows nothing.
     public void SetText(LocalizedText text)
     {
-        _text = text;
-        Label.text = _text != null ? _text.ToString() : string.Empty;
+        Label.text = text != null ? text.ToString() : string.Empty;
     }
 
     public void SetTextId(string id, params object[] args)

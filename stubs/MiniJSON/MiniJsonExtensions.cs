@@ -31,11 +31,6 @@ public static class MiniJsonExtensions
         return Write(h);
     }
 
-    public static string toJson(this ArrayList a)
-    {
-        return Write(a);
-    }
-
     private static object Parse(string json)
     {
         if (string.IsNullOrEmpty(json))

@@ -8,7 +8,6 @@ namespace TMPro
     {
         [SerializeField] string m_text = "";
         public virtual string text { get { return m_text; } set { m_text = value ?? ""; } }
-        public void SetText(string value) { text = value; }
     }
 
     public class TextMeshProUGUI : TMP_Text { }

@@ -13,24 +13,18 @@ namespace UnityEngine
 
     public class Texture2D : Texture
     {
-        public TextureFormat format { get; private set; }
-        public byte[] rawData { get; private set; }
-
-        public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
         public Texture2D(int width, int height, TextureFormat format, bool mipChain)
         {
             this.width = width;
             this.height = height;
-            this.format = format;
         }
 
-        // Keeps the image bytes and takes the size from a PNG header; false for other data.
+        // Takes the size from a PNG header; false for other data.
         public bool LoadImage(byte[] data)
         {
             if (data == null || data.Length < 24 || data[0] != 0x89 || data[1] != 'P' || data[2] != 'N' || data[3] != 'G') return false;
             width = BigEndian(data, 16);
             height = BigEndian(data, 20);
-            rawData = data;
             return true;
         }
 
@@ -40,15 +34,11 @@ namespace UnityEngine
     public class Sprite : Object
     {
         public Texture2D texture { get; private set; }
-        public Rect rect { get; private set; }
-        public Vector2 pivot { get; private set; }
 
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
         {
             Sprite s = new Sprite();
             s.texture = texture;
-            s.rect = rect;
-            s.pivot = new Vector2(rect.width * pivot.x, rect.height * pivot.y);
             s.name = (object)texture != null ? texture.name : "";
             return s;
         }

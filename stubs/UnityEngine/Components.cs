@@ -1,14 +1,11 @@
 // Stands in for Unity's built-in components (renderers, camera, canvas, animator, particles, 2D collision).
-// Nothing is drawn, played or simulated: they hold the values set on them.
-using System.Collections.Generic;
-
+// Nothing is drawn, played or simulated: they hold the values set on them that are read back.
 namespace UnityEngine
 {
     public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
 
     public class Renderer : Component
     {
-        [field: SerializeField] public bool enabled { get; set; } = true;
         [field: SerializeField] public int sortingOrder { get; set; }
     }
 
@@ -26,45 +23,27 @@ namespace UnityEngine
         public Camera worldCamera { get; set; }
     }
 
-    // Holds the parameters set on it and the state that Play names; with no controller nothing moves on.
+    // With no controller nothing moves on: no state is ever current, and the parameters set on it are
+    // not read back.
     public class Animator : Behaviour
     {
-        readonly Dictionary<string, int> _ints = new Dictionary<string, int>();
-        readonly Dictionary<string, bool> _bools = new Dictionary<string, bool>();
-        readonly Dictionary<int, string> _states = new Dictionary<int, string>();
+        public void SetInteger(string name, int value) { }
+        public void SetTrigger(string name) { }
+        public void ResetTrigger(string name) { }
 
-        public void SetInteger(string name, int value) { _ints[name] = value; }
-        // As in Unity, GetBool also reads whether a trigger is set.
-        public bool GetBool(string name) { bool v; return _bools.TryGetValue(name, out v) && v; }
-        public void SetTrigger(string name) { _bools[name] = true; }
-        public void ResetTrigger(string name) { _bools[name] = false; }
-
-        public void Play(string stateName, int layer = -1) { _states[layer < 0 ? 0 : layer] = stateName; }
-        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
-        {
-            string state;
-            return new AnimatorStateInfo(_states.TryGetValue(layerIndex, out state) ? state : null);
-        }
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo(); }
     }
 
     public struct AnimatorStateInfo
     {
-        readonly string _name;
-        internal AnimatorStateInfo(string name) { _name = name; }
-        public bool IsName(string name) { return _name != null && (_name == name || name.EndsWith("." + _name)); }
+        public bool IsName(string name) { return false; }
     }
 
+    // Nothing is simulated: playing and emitting leave nothing to read back.
     public class ParticleSystem : Component
     {
-        public bool isPlaying { get; private set; }
-        public int particleCount { get; private set; }
-
-        public void Play(bool withChildren = true)
-        {
-            isPlaying = true;
-            if (withChildren) foreach (ParticleSystem p in GetComponentsInChildren<ParticleSystem>()) p.isPlaying = true;
-        }
-        public void Emit(int count) { particleCount += count; }
+        public void Play(bool withChildren = true) { }
+        public void Emit(int count) { }
     }
 
     public class Collider2D : Behaviour { }
@@ -73,7 +52,5 @@ namespace UnityEngine
     public class Collision2D
     {
         public Collider2D collider { get; internal set; }
-        public GameObject gameObject { get { return collider.gameObject; } }
-        public Transform transform { get { return collider.transform; } }
     }
 }

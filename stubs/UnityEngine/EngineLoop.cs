@@ -13,7 +13,6 @@ namespace UnityEngine
 
         internal static readonly List<Transform> _roots = new List<Transform>();
         internal static readonly List<Coroutine> _coroutines = new List<Coroutine>();
-        internal static readonly List<KeyValuePair<Object, float>> _pendingDestroys = new List<KeyValuePair<Object, float>>();
         // Above zero while templates or copies are built: new GameObjects then stay out of the scene.
         internal static int _building;
 
@@ -28,7 +27,7 @@ namespace UnityEngine
             for (int i = 0; i < frames; i++) Step();
         }
 
-        // One frame: Time advances, then Start, Update, coroutines, LateUpdate, end-of-frame coroutines.
+        // One frame: Time advances, then Start, Update, coroutines, LateUpdate.
         public static void Step()
         {
             Time.Advance(FrameSeconds);
@@ -41,33 +40,23 @@ namespace UnityEngine
             {
                 if (mb._started && mb.isActiveAndEnabled) Life.Send(mb, "Update");
             }
-            ResumeCoroutines(false);
+            foreach (Coroutine co in _coroutines.ToArray())
+            {
+                if (co.Ready) co.Resume();
+            }
             foreach (MonoBehaviour mb in all)
             {
                 if (mb._started && mb.isActiveAndEnabled) Life.Send(mb, "LateUpdate");
             }
-            ResumeCoroutines(true);
-            List<KeyValuePair<Object, float>> due = _pendingDestroys.FindAll(p => p.Value <= Time.time);
-            _pendingDestroys.RemoveAll(p => p.Value <= Time.time);
-            foreach (KeyValuePair<Object, float> pending in due) Object.DestroyImmediate(pending.Key);
             _coroutines.RemoveAll(c => c._done);
-        }
-
-        static void ResumeCoroutines(bool endOfFrame)
-        {
-            foreach (Coroutine co in _coroutines.ToArray())
-            {
-                if (co.WaitsForEndOfFrame == endOfFrame && co.Ready) co.Resume();
-            }
         }
 
         // Destroys every object and clears the engine's state, as a fresh start of the player.
         public static void Reset()
         {
-            foreach (Transform root in _roots.ToArray()) Object.DestroyImmediate(root.gameObject);
+            foreach (Transform root in _roots.ToArray()) Object.Destroy(root.gameObject);
             _roots.Clear();
             _coroutines.Clear();
-            _pendingDestroys.Clear();
             Time.Reset();
             Resources.Clear();
             PlayerPrefs.Clear();
@@ -77,11 +66,6 @@ namespace UnityEngine
         public static void Pause(bool paused)
         {
             foreach (MonoBehaviour mb in Behaviours()) if (mb.isActiveAndEnabled) Life.Send(mb, "OnApplicationPause", paused);
-        }
-
-        internal static void DestroyLater(Object obj, float time)
-        {
-            _pendingDestroys.Add(new KeyValuePair<Object, float>(obj, time));
         }
 
         // The scene's MonoBehaviours in hierarchy order.
@@ -126,7 +110,7 @@ namespace UnityEngine
             return found;
         }
 
-        // Awake (once), then OnEnable if enabled; called when the object is (or becomes) active in the scene.
+        // Awake (once), then OnEnable; called when the object is (or becomes) active in the scene.
         internal static void Enable(MonoBehaviour mb)
         {
             if ((object)mb == null || mb._destroyed || !mb._go.activeInHierarchy) return;
@@ -135,7 +119,7 @@ namespace UnityEngine
                 mb._awoken = true;
                 Send(mb, "Awake");
             }
-            if (mb.enabled && !mb._onEnabled && mb.isActiveAndEnabled)
+            if (!mb._onEnabled && mb.isActiveAndEnabled)
             {
                 mb._onEnabled = true;
                 Send(mb, "OnEnable");
@@ -247,10 +231,7 @@ namespace UnityEngine
         public static float unscaledTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
         public static float realtimeSinceStartup { get; private set; }
-        public static float timeSinceLevelLoad { get { return time; } }
-        public static float fixedDeltaTime { get { return 0.02f; } }
         public static int frameCount { get; private set; }
-        public static float timeScale { get; set; } = 1f;
 
         internal static void Advance(float seconds)
         {
@@ -258,15 +239,14 @@ namespace UnityEngine
             unscaledDeltaTime = seconds;
             unscaledTime += seconds;
             realtimeSinceStartup += seconds;
-            deltaTime = seconds * timeScale;
-            time += deltaTime;
+            deltaTime = seconds;
+            time += seconds;
         }
 
         internal static void Reset()
         {
             time = deltaTime = unscaledTime = unscaledDeltaTime = realtimeSinceStartup = 0f;
             frameCount = 0;
-            timeScale = 1f;
         }
     }
 }

@@ -6,7 +6,6 @@ namespace UnityEngine.Events
 {
     public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
-    public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
 
     // Listeners added at run time are not serialized, so a copied object's event starts empty, as in Unity.
     [Serializable]
@@ -15,7 +14,6 @@ namespace UnityEngine.Events
         [NonSerialized] readonly List<Delegate> _listeners = new List<Delegate>();
 
         protected void Add(Delegate call) { if (call != null) _listeners.Add(call); }
-        protected void Remove(Delegate call) { _listeners.Remove(call); }
         public void RemoveAllListeners() { _listeners.Clear(); }
         protected List<Delegate> Listeners { get { return new List<Delegate>(_listeners); } }
     }
@@ -24,7 +22,6 @@ namespace UnityEngine.Events
     public class UnityEvent : UnityEventBase
     {
         public void AddListener(UnityAction call) { Add(call); }
-        public void RemoveListener(UnityAction call) { Remove(call); }
         public void Invoke() { foreach (Delegate d in Listeners) ((UnityAction)d)(); }
     }
 
@@ -32,7 +29,6 @@ namespace UnityEngine.Events
     public class UnityEvent<T0> : UnityEventBase
     {
         public void AddListener(UnityAction<T0> call) { Add(call); }
-        public void RemoveListener(UnityAction<T0> call) { Remove(call); }
         public void Invoke(T0 arg0) { foreach (Delegate d in Listeners) ((UnityAction<T0>)d)(arg0); }
     }
 }

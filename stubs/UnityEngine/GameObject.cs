@@ -11,11 +11,9 @@ namespace UnityEngine
         internal bool _inScene, _destroying;
         readonly Transform _transform;
 
-        public GameObject() : this("New Game Object") { }
-        public GameObject(string name, params Type[] components)
+        public GameObject(string name)
         {
             this.name = name;
-            tag = "Untagged";
             _transform = new RectTransform();
             _transform._go = this;
             _components.Add(_transform);
@@ -24,12 +22,10 @@ namespace UnityEngine
                 _inScene = true;
                 EngineLoop._roots.Add(_transform);
             }
-            foreach (Type t in components) AddComponent(t);
         }
 
         public Transform transform { get { return _transform; } }
         public GameObject gameObject { get { return this; } }
-        public string tag { get; set; }
         public int layer { get; set; }
 
         // - Active state -
@@ -65,10 +61,7 @@ namespace UnityEngine
             if (typeof(Transform).IsAssignableFrom(type)) return GetComponent(type);
             foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
             {
-                foreach (Type r in new Type[] { req.m_Type0, req.m_Type1, req.m_Type2 })
-                {
-                    if (r != null && !r.IsAbstract && GetComponent(r) == null) AddComponent(r);
-                }
+                if (!req.m_Type0.IsAbstract && GetComponent(req.m_Type0) == null) AddComponent(req.m_Type0);
             }
             Component c = (Component)Activator.CreateInstance(type, true);
             c._go = this;
@@ -92,10 +85,6 @@ namespace UnityEngine
             List<T> found = new List<T>();
             foreach (Component c in _components) if (c is T) found.Add((T)(object)c);
             return found.ToArray();
-        }
-        public Component[] GetComponents(Type type)
-        {
-            return _components.FindAll(c => type.IsInstanceOfType(c)).ToArray();
         }
 
         public T GetComponentInChildren<T>(bool includeInactive = false)

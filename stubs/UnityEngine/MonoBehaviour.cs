@@ -23,30 +23,15 @@ namespace UnityEngine
             return co;
         }
 
-        public void StopCoroutine(Coroutine routine)
-        {
-            if (routine != null && routine._owner == this) routine.Stop();
-        }
-
-        public void StopCoroutine(IEnumerator routine)
-        {
-            foreach (Coroutine co in EngineLoop._coroutines.ToArray())
-            {
-                if (co._owner == this && co._routine == routine) co.Stop();
-            }
-        }
-
         public void StopAllCoroutines() { Life.StopCoroutines(this); }
     }
 
     public class YieldInstruction { }
 
-    // A running coroutine: a stack of iterators (a yielded IEnumerator, CustomYieldInstruction included, runs
-    // nested) and what it waits for.
+    // A running coroutine: a stack of iterators (a yielded IEnumerator runs nested) and what it waits for.
     public sealed class Coroutine : YieldInstruction
     {
         internal readonly MonoBehaviour _owner;
-        internal readonly IEnumerator _routine;
         readonly Stack<IEnumerator> _stack = new Stack<IEnumerator>();
         internal bool _done;
         object _wait;
@@ -56,23 +41,18 @@ namespace UnityEngine
         internal Coroutine(MonoBehaviour owner, IEnumerator routine)
         {
             _owner = owner;
-            _routine = routine;
             _stack.Push(routine);
         }
 
         internal void Stop() { _done = true; _stack.Clear(); }
 
-        internal bool WaitsForEndOfFrame { get { return _wait is WaitForEndOfFrame; } }
-
-        // Whether the wait is over at this point of the frame (the end-of-frame phase has its own list).
+        // Whether the wait is over: seconds passed, a coroutine done, or else a later frame.
         internal bool Ready
         {
             get
             {
                 if (_done) return false;
-                if (_wait == null) return Time.frameCount > _frame;
                 if (_wait is WaitForSeconds) return Time.time >= _until;
-                if (_wait is WaitForEndOfFrame) return true;
                 if (_wait is Coroutine) return ((Coroutine)_wait)._done;
                 return Time.frameCount > _frame;
             }
@@ -121,30 +101,4 @@ namespace UnityEngine
         public WaitForSeconds(float seconds) { _seconds = seconds; }
     }
 
-    public sealed class WaitForEndOfFrame : YieldInstruction { }
-
-    public abstract class CustomYieldInstruction : IEnumerator
-    {
-        public abstract bool keepWaiting { get; }
-        public object Current { get { return null; } }
-        public bool MoveNext() { return keepWaiting; }
-        public void Reset() { }
-    }
-
-    public class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        public float waitTime { get; set; }
-        float _until = -1f;
-        public WaitForSecondsRealtime(float time) { waitTime = time; }
-        public override bool keepWaiting
-        {
-            get
-            {
-                if (_until < 0f) _until = Time.realtimeSinceStartup + waitTime;
-                if (Time.realtimeSinceStartup < _until) return true;
-                _until = -1f;
-                return false;
-            }
-        }
-    }
 }

@@ -29,14 +29,7 @@ namespace UnityEngine
         public static implicit operator bool(Object o) { return !IsNull(o); }
 
         // - Destroy -
-        public static void Destroy(Object obj) { Destroy(obj, 0f); }
-        public static void Destroy(Object obj, float t)
-        {
-            if (IsNull(obj)) return;
-            if (t > 0f) EngineLoop.DestroyLater(obj, Time.time + t);
-            else DestroyImmediate(obj);
-        }
-        public static void DestroyImmediate(Object obj)
+        public static void Destroy(Object obj)
         {
             if (IsNull(obj)) return;
             GameObject go = obj as GameObject;
@@ -55,16 +48,9 @@ namespace UnityEngine
         }
 
         // - Instantiate -
-        public static Object Instantiate(Object original) { return Clone(original, null, false, null); }
-        public static Object Instantiate(Object original, Transform parent) { return Clone(original, parent, false, null); }
-        public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace) { return Clone(original, parent, instantiateInWorldSpace, null); }
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Clone(original, null, true, new Pose(position, rotation)); }
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) { return Clone(original, parent, true, new Pose(position, rotation)); }
-        public static T Instantiate<T>(T original) where T : Object { return (T)Clone(original, null, false, null); }
-        public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Clone(original, parent, false, null); }
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object { return (T)Clone(original, parent, worldPositionStays, null); }
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Clone(original, null, true, new Pose(position, rotation)); }
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object { return (T)Clone(original, parent, true, new Pose(position, rotation)); }
+        public static Object Instantiate(Object original) { return Clone(original, null); }
+        public static T Instantiate<T>(T original) where T : Object { return (T)Clone(original, null); }
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Clone(original, new Pose(position, rotation)); }
 
         class Pose
         {
@@ -72,7 +58,8 @@ namespace UnityEngine
             public Pose(Vector3 p, Quaternion r) { Position = p; Rotation = r; }
         }
 
-        static Object Clone(Object original, Transform parent, bool worldStays, Pose pose)
+        // The copy is a root object, at the pose given or else where the original is.
+        static Object Clone(Object original, Pose pose)
         {
             if (IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
             GameObject src = original is Component ? ((Component)original).gameObject : original as GameObject;
@@ -95,10 +82,9 @@ namespace UnityEngine
             Transform t = dst.transform;
             Vector3 worldPos = src.transform.position;
             Quaternion worldRot = src.transform.rotation;
-            t.Attach((object)parent != null ? parent : null, true);
+            t.Attach(null, true);
             if (pose != null) { t.position = pose.Position; t.rotation = pose.Rotation; }
-            else if ((object)parent == null || worldStays) { t.position = worldPos; t.rotation = worldRot; }
-            if ((object)parent != null) Life.ChildrenChanged(parent);
+            else { t.position = worldPos; t.rotation = worldRot; }
             if (dst.activeInHierarchy) Life.Activate(dst);
             return map[original];
         }
@@ -107,7 +93,6 @@ namespace UnityEngine
         {
             GameObject dst = new GameObject(src.name);
             dst.m_IsActive = src.m_IsActive;
-            dst.tag = src.tag;
             dst.layer = src.layer;
             map[src] = dst;
             map[src.transform] = dst.transform;

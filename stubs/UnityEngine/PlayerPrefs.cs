@@ -11,8 +11,6 @@ namespace UnityEngine
     {
         class Store
         {
-            public Dictionary<string, int> Ints { get; set; } = new Dictionary<string, int>();
-            public Dictionary<string, float> Floats { get; set; } = new Dictionary<string, float>();
             public Dictionary<string, string> Strings { get; set; } = new Dictionary<string, string>();
         }
 
@@ -36,24 +34,9 @@ namespace UnityEngine
             }
         }
 
-        public static int GetInt(string key, int defaultValue = 0) { int v; return Data.Ints.TryGetValue(key, out v) ? v : defaultValue; }
-        public static float GetFloat(string key, float defaultValue = 0f) { float v; return Data.Floats.TryGetValue(key, out v) ? v : defaultValue; }
         public static string GetString(string key, string defaultValue = "") { string v; return Data.Strings.TryGetValue(key, out v) ? v : defaultValue; }
-
-        public static void SetInt(string key, int value) { DeleteKey(key); Data.Ints[key] = value; }
-        public static void SetFloat(string key, float value) { DeleteKey(key); Data.Floats[key] = value; }
-        public static void SetString(string key, string value) { DeleteKey(key); Data.Strings[key] = value; }
-
-        public static bool HasKey(string key)
-        {
-            return Data.Ints.ContainsKey(key) || Data.Floats.ContainsKey(key) || Data.Strings.ContainsKey(key);
-        }
-        public static void DeleteKey(string key)
-        {
-            Data.Ints.Remove(key);
-            Data.Floats.Remove(key);
-            Data.Strings.Remove(key);
-        }
+        public static void SetString(string key, string value) { Data.Strings[key] = value; }
+        public static bool HasKey(string key) { return Data.Strings.ContainsKey(key); }
 
         public static void Save()
         {
@@ -101,11 +84,8 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) { Console.Out.WriteLine(message ?? "Null"); }
-        public static void Log(object message, Object context) { Log(message); }
         public static void LogWarning(object message) { Console.Error.WriteLine("WARNING: " + message); }
-        public static void LogWarning(object message, Object context) { LogWarning(message); }
         public static void LogError(object message) { Console.Error.WriteLine("ERROR: " + message); }
-        public static void LogError(object message, Object context) { LogError(message); }
         public static void LogException(Exception exception) { Console.Error.WriteLine("EXCEPTION: " + exception); }
     }
 }

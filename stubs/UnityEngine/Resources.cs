@@ -44,14 +44,6 @@ namespace UnityEngine
             return asset;
         }
 
-        public static T Load<T>(string path) where T : Object { return Load(path) as T; }
-        public static Object Load(string path, Type systemTypeInstance)
-        {
-            Object asset = Load(path);
-            return asset != null && systemTypeInstance.IsInstanceOfType(asset) ? asset : null;
-        }
-
-
         internal static void Clear()
         {
             _cache.Clear();
@@ -185,8 +177,6 @@ namespace UnityEngine
     public class TextAsset : Object
     {
         readonly byte[] _bytes;
-        public TextAsset() : this("") { }
-        public TextAsset(string text) { _bytes = System.Text.Encoding.UTF8.GetBytes(text); }
         internal TextAsset(byte[] bytes) { _bytes = bytes; }
         public string text
         {
@@ -196,7 +186,6 @@ namespace UnityEngine
                 return System.Text.Encoding.UTF8.GetString(_bytes, start, _bytes.Length - start);
             }
         }
-        public byte[] bytes { get { return _bytes; } }
         public override string ToString() { return text; }
     }
 }

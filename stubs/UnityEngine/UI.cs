@@ -21,21 +21,17 @@ namespace UnityEngine.UI
         public float fillAmount { get { return m_FillAmount; } set { m_FillAmount = Mathf.Clamp01(value); } }
     }
 
-    public class Text : MaskableGraphic
-    {
-        [SerializeField] string m_Text = "";
-        public virtual string text { get { return m_Text; } set { m_Text = value ?? ""; } }
-    }
+    // The game sets only a Text's colour; its labels are TextMeshProUGUI.
+    public class Text : MaskableGraphic { }
 
     public class Selectable : UIBehaviour, IPointerDownHandler, IPointerUpHandler
     {
         [SerializeField] bool m_Interactable = true;
         public bool interactable { get { return m_Interactable; } set { m_Interactable = value; } }
         public bool IsInteractable() { return m_Interactable; }
-        protected bool IsPressed { get; private set; }
 
-        public virtual void OnPointerDown(PointerEventData eventData) { if (IsActive() && IsInteractable()) IsPressed = true; }
-        public virtual void OnPointerUp(PointerEventData eventData) { IsPressed = false; }
+        public virtual void OnPointerDown(PointerEventData eventData) { }
+        public virtual void OnPointerUp(PointerEventData eventData) { }
     }
 
     public class Button : Selectable, IPointerClickHandler
@@ -50,45 +46,6 @@ namespace UnityEngine.UI
         public virtual void OnPointerClick(PointerEventData eventData)
         {
             if (IsActive() && IsInteractable()) m_OnClick.Invoke();
-        }
-    }
-
-    public class Toggle : Selectable, IPointerClickHandler
-    {
-        [Serializable]
-        public class ToggleEvent : UnityEvent<bool> { }
-
-        [SerializeField] bool m_IsOn;
-        [SerializeField] ToggleEvent m_OnValueChanged = new ToggleEvent();
-        public ToggleEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
-        public bool isOn
-        {
-            get { return m_IsOn; }
-            set { if (m_IsOn == value) return; m_IsOn = value; m_OnValueChanged.Invoke(value); }
-        }
-        public virtual void OnPointerClick(PointerEventData eventData) { if (IsActive() && IsInteractable()) isOn = !isOn; }
-    }
-
-    public class Slider : Selectable
-    {
-        [Serializable]
-        public class SliderEvent : UnityEvent<float> { }
-
-        [SerializeField] float m_Value;
-        [SerializeField] SliderEvent m_OnValueChanged = new SliderEvent();
-        [field: SerializeField] public float minValue { get; set; }
-        [field: SerializeField] public float maxValue { get; set; } = 1f;
-        public SliderEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
-        public float value
-        {
-            get { return m_Value; }
-            set
-            {
-                float v = Mathf.Clamp(value, minValue, maxValue);
-                if (v == m_Value) return;
-                m_Value = v;
-                m_OnValueChanged.Invoke(v);
-            }
         }
     }
 
@@ -139,12 +96,9 @@ namespace UnityEngine.UI
 
     public abstract class HorizontalOrVerticalLayoutGroup : LayoutGroup
     {
-        [field: SerializeField] public float spacing { get; set; }
         [field: SerializeField] public bool childForceExpandWidth { get; set; } = true;
-        [field: SerializeField] public bool childForceExpandHeight { get; set; } = true;
     }
 
-    public class HorizontalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
     public class VerticalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
 
     public class GridLayoutGroup : LayoutGroup
@@ -162,9 +116,7 @@ namespace UnityEngine.UI
 
     public class LayoutElement : UIBehaviour
     {
-        [field: SerializeField] public float minWidth { get; set; } = -1f;
         [field: SerializeField] public float minHeight { get; set; } = -1f;
-        [field: SerializeField] public float preferredWidth { get; set; } = -1f;
         [field: SerializeField] public float preferredHeight { get; set; } = -1f;
     }
 }

@@ -6,7 +6,6 @@ namespace ValnevexSdk
     public class ServerMessage
     {
         public string Type;
-        public string SenderRid;
         // Title and Text are set for a push notification, empty for a data-only message.
         public string Title;
         public string Text;

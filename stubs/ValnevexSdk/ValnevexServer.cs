@@ -348,7 +348,7 @@ namespace ValnevexSdk
             }
             if (!recipient.Blocked.Contains(senderRid))
             {
-                recipient.Inbox.Add(new ServerMessage { Type = type, SenderRid = senderRid, Title = title, Text = text, Data = data, Time = DateTime.UtcNow });
+                recipient.Inbox.Add(new ServerMessage { Type = type, Title = title, Text = text, Data = data, Time = DateTime.UtcNow });
             }
             return true;
         }
