@@ -1,6 +1,6 @@
 // Stands in for UnityEngine.Resources: files beside the assemblies under Resources/ are TextAssets; prefabs are
 // templates built from Resources/Prefabs.txt (Name, Script, Fields: the script's serialized values as
-// field=value;field=value, a component field's value naming the script its child holds) or from a component type
+// field=value;field=value, a component or GameObject field's value naming the script its child holds) or from a component type
 // of that name.
 using System;
 using System.Collections;
@@ -130,6 +130,13 @@ namespace UnityEngine
                         GameObject child = new GameObject(f.Name);
                         child.transform.Attach(go.transform, false);
                         f.SetValue(c, child.AddComponent(ComponentType(kv[1].Trim())));
+                        FillObject(child, 1);
+                    }
+                    else if (f.FieldType == typeof(GameObject))
+                    {
+                        // A GameObject field's child holds the script named, filled as that script's own prefab.
+                        GameObject child = (GameObject)f.GetValue(c);
+                        child.AddComponent(ComponentType(kv[1].Trim()));
                         FillObject(child, 1);
                     }
                     else f.SetValue(c, f.FieldType.IsEnum ? Enum.Parse(f.FieldType, kv[1]) : Convert.ChangeType(kv[1], f.FieldType, System.Globalization.CultureInfo.InvariantCulture));

@@ -224,7 +224,7 @@ public class PlayerTests : GameTest
         BackToMenu();
         var screen = Open(ContentPlayer.Create());
 
-        Assert.Equal(new[] { "1/5" }, Texts(screen));
+        Assert.Equal(new[] { "1/5", "Player100001", "1" + Star, Score + "3" }, Texts(screen));
         Assert.Equal(8, Preview(screen));
         Assert.True(Active(screen, "_customizeButton"));
         Assert.False(Active(screen, "_friendPlayerPanel"));
