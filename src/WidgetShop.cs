@@ -29,6 +29,7 @@ public class WidgetShop : MonoBehaviour
                 _items.Add(item);
             }
         }
+        GameEvents.OnShopVisited(selectedId, false);
     }
 
     public void RefreshShopSelected(string id)
