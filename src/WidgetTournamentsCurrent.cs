@@ -38,18 +38,14 @@ public class WidgetTournamentsCurrent : MonoBehaviour
         _widgets.ForEach(w => Destroy(w.gameObject));
         _widgets.Clear();
 
-        List<Tournament> tournaments = AutoSingleton<TournamentManager>.Instance.GetCurrentTournaments();
+        List<Tournament> tournaments = GetTournaments();
         tournaments.RemoveAll(t => t.Mode == null);
-        tournaments.Sort();
 
         if (_content != null)
         {
             foreach (Tournament t in tournaments)
             {
-                LocationConfig location = Databases.LocationDB.GetLocationConfig(t.Mode.LocationId);
-                WidgetTournament widget = !Player.Current.Progress.IsLocationUnlocked(location) ? WidgetTournament.CreateLocked(t)
-                    : t.IsEntered ? WidgetTournament.CreateActive(t)
-                    : WidgetTournament.Create(t);
+                WidgetTournament widget = CreateWidget(t);
                 widget.transform.SetParent(_content, false);
                 _widgets.Add(widget);
             }
@@ -59,5 +55,20 @@ public class WidgetTournamentsCurrent : MonoBehaviour
         {
             _empty.SetActive(tournaments.Count == 0);
         }
+    }
+
+    protected virtual List<Tournament> GetTournaments()
+    {
+        List<Tournament> tournaments = AutoSingleton<TournamentManager>.Instance.GetCurrentTournaments();
+        tournaments.Sort();
+        return tournaments;
+    }
+
+    protected virtual WidgetTournament CreateWidget(Tournament t)
+    {
+        LocationConfig location = Databases.LocationDB.GetLocationConfig(t.Mode.LocationId);
+        return !Player.Current.Progress.IsLocationUnlocked(location) ? WidgetTournament.CreateLocked(t)
+            : t.IsEntered ? WidgetTournament.CreateActive(t)
+            : WidgetTournament.Create(t);
     }
 }

@@ -1,56 +1,17 @@
 using System.Collections.Generic;
-using UnityEngine;
 
 /// <summary>
 /// The ended tournaments, whose cards lead to their results and rewards.
 /// </summary>
-public class WidgetTournamentsPast : MonoBehaviour
+public class WidgetTournamentsPast : WidgetTournamentsCurrent
 {
-    [SerializeField]
-    private RectTransform _content;
-
-    [SerializeField]
-    private GameObject _empty;
-
-    private List<WidgetTournament> _widgets = new List<WidgetTournament>();
-
-    private void OnEnable()
+    protected override List<Tournament> GetTournaments()
     {
-        GameEvents.TournamentsExpiredEvent += OnTournamentsExpired;
-        Refresh();
+        return AutoSingleton<TournamentManager>.Instance.GetPastTournaments();
     }
 
-    private void OnDisable()
+    protected override WidgetTournament CreateWidget(Tournament t)
     {
-        GameEvents.TournamentsExpiredEvent -= OnTournamentsExpired;
-    }
-
-    private void OnTournamentsExpired(List<Tournament> tournaments)
-    {
-        Refresh();
-    }
-
-    private void Refresh()
-    {
-        _widgets.ForEach(w => Destroy(w.gameObject));
-        _widgets.Clear();
-
-        List<Tournament> tournaments = AutoSingleton<TournamentManager>.Instance.GetPastTournaments();
-        tournaments.RemoveAll(t => t.Mode == null);
-
-        if (_content != null)
-        {
-            foreach (Tournament t in tournaments)
-            {
-                WidgetTournament widget = WidgetTournament.Create(t);
-                widget.transform.SetParent(_content, false);
-                _widgets.Add(widget);
-            }
-        }
-
-        if (_empty != null)
-        {
-            _empty.SetActive(tournaments.Count == 0);
-        }
+        return WidgetTournament.Create(t);
     }
 }
