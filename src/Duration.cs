@@ -10,13 +10,18 @@ public class Duration
 
     public Duration(float seconds)
     {
-        _start = Time.time;
+        _start = Now();
         _seconds = seconds;
+    }
+
+    protected virtual float Now()
+    {
+        return Time.time;
     }
 
     public bool IsDone()
     {
-        return Time.time - _start >= _seconds;
+        return Now() - _start >= _seconds;
     }
 
     /// <summary>
@@ -24,6 +29,6 @@ public class Duration
     /// </summary>
     public float Value01()
     {
-        return _seconds > 0f ? Mathf.Clamp01((Time.time - _start) / _seconds) : 1f;
+        return _seconds > 0f ? Mathf.Clamp01((Now() - _start) / _seconds) : 1f;
     }
 }
