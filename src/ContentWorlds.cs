@@ -110,4 +110,50 @@ public class ContentWorlds : ContentMenu {
         // New world unlocked, select it
         SetWorld(wc.Id, true);
     }
+
+    // - Clicks -
+    public void ShowLocation(string locationId) {
+        LocationConfig location = Databases.LocationDB.GetLocationConfig(locationId);
+        if (Player.Current.Progress.IsLocationUnlocked(location)) {
+            PopupManager.Instance.Push(PopupFishList.Create(location));
+        } else {
+            Debug.LogWarning("Location locked: " + locationId);
+        }
+    }
+
+    public void ShowShop() {
+        MenuManager.Instance.Push(MenuContent.Create(ContentShop.Create()));
+    }
+
+    public void ShowGears() {
+        MenuManager.Instance.Push(MenuContent.Create(ContentGears.Create()));
+    }
+
+    public void ShowFriends() {
+        MenuManager.Instance.Push(MenuContent.Create(ContentFriends.Create()));
+    }
+
+    public void ShowTournaments() {
+        MenuManager.Instance.Push(MenuContent.Create(ContentTournaments.Create()));
+    }
+
+    public void ShowMuseums() {
+        MenuManager.Instance.Push(MenuContent.Create(ContentMuseums.Create()));
+    }
+
+    public void ShowQuests() {
+        MenuManager.Instance.Push(MenuContent.Create(ContentQuests.Create()));
+    }
+
+    public void ShowPlayer() {
+        MenuManager.Instance.Push(MenuContent.Create(ContentPlayer.Create()));
+    }
+
+    public void ShowRatingLeaderboard() {
+        PopupManager.Instance.Push(PopupLeaderboardRating.Create());
+    }
+
+    public void ShowCredits() {
+        PopupManager.Instance.Push(PopupCredits.Create());
+    }
 }

@@ -86,9 +86,8 @@ public class WidgetGear : MonoBehaviour
 
     private void Refresh()
     {
-        Gear equipped = Player.Current.Gear.GetEquippedByType(_gear.Type);
-        bool isEquipped = equipped != null && equipped.UID == _gear.UID;
-        bool owned = Player.Current.Gear.GetInventoryById(_gear.GearId).Exists(g => g.UID == _gear.UID);
+        bool isEquipped = IsEquipped();
+        bool owned = IsOwned();
 
         if (_equipped != null)
         {
@@ -101,11 +100,40 @@ public class WidgetGear : MonoBehaviour
         }
     }
 
+    private bool IsEquipped()
+    {
+        Gear equipped = Player.Current.Gear.GetEquippedByType(_gear.Type);
+        return equipped != null && equipped.UID == _gear.UID;
+    }
+
+    private bool IsOwned()
+    {
+        return Player.Current.Gear.GetInventoryById(_gear.GearId).Exists(g => g.UID == _gear.UID);
+    }
+
     public void Equip()
     {
         if (_gear != null)
         {
             Player.Current.Gear.TryEquip(_gear.UID);
         }
+    }
+
+    public void ShowDetails()
+    {
+        PopupManager.Instance.Push(PopupGear.Create(_gear));
+    }
+
+    public void ShowSell()
+    {
+        if (IsOwned() && !IsEquipped())
+        {
+            PopupManager.Instance.Push(PopupGearSell.Create(_gear));
+        }
+    }
+
+    public void Refill()
+    {
+        Player.Current.Gear.Refill(_gear, _gear.Config.MaxQuantity - _gear.Charge);
     }
 }
