@@ -48,11 +48,18 @@ public static class Program
     static GameObject[] Screens()
     {
         return EngineLoop.Roots.Where(go => go != null && go.activeInHierarchy
-            && (go.GetComponentInChildren<Menu>() != null || go.GetComponentInChildren<Popup>() != null)).ToArray();
+            && (go.GetComponentInChildren<Menu>() != null || go.GetComponentInChildren<Popup>() != null
+                || go.GetComponentInChildren<MenuCheats>() != null)).ToArray();
     }
 
     static void Show()
     {
+        // The played location, as the game scene would draw it.
+        if (GameManager.IsCreated())
+        {
+            GameplayLocation location = GameManager.Instance.Location;
+            Console.WriteLine(location.Config.GetName().Localize() + ", weather " + location.Weather + ", " + location.LocalTime.ToString("HH:mm"));
+        }
         foreach (GameObject root in Screens())
         {
             Print(root.transform, 0);

@@ -22,7 +22,8 @@ public class Boot : MonoBehaviour {
         BountiesManager bounties = BountiesManager.Instance;
         TournamentManager tournaments = TournamentManager.Instance;
 
-        LoadingManager.Instance.Load(new LoadConfigMenu(LoadConfigMenu.NextMenuPage.world));
+        // One frame later, once the managers' Start has run.
+        this.YieldAndExecute(() => LoadingManager.Instance.Load(new LoadConfigMenu(LoadConfigMenu.NextMenuPage.world)));
     }
 
     void OnApplicationPause(bool paused) {

@@ -106,16 +106,13 @@ public class CheatsManager : AutoSingleton<CheatsManager>
     public class FishCheat
     {
         /// <summary>
-        /// The fish list of the location being played, whose entries spawn or catch a fish.
+        /// The fish list of the location being played, or else of the latest location, whose
+        /// entries spawn or catch a fish.
         /// </summary>
         public void ShowMenu()
         {
-            if (!GameManager.IsCreated())
-            {
-                Debug.LogWarning("The fish cheat needs a game session");
-                return;
-            }
-            LocationConfig location = GameManager.Instance.Location.Config;
+            LocationConfig location = GameManager.IsCreated() ? GameManager.Instance.Location.Config
+                : Databases.LocationDB.GetLocationConfig(Player.Current.Progress.GetLatestLocationId());
             AutoSingleton<MenuManager>.Instance.Push(MenuContent.Create(ContentCheatFishList.Create(location)));
         }
     }

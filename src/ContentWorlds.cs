@@ -156,4 +156,8 @@ public class ContentWorlds : ContentMenu {
     public void ShowCredits() {
         PopupManager.Instance.Push(PopupCredits.Create());
     }
+
+    public void ShowCheats() {
+        LoadingManager.Instance.LoadCheats();
+    }
 }

@@ -51,6 +51,44 @@ public class GameplayLocation : MonoBehaviour
         get { return _timeOfDay.GetCurrentTime(); }
     }
 
+    private void OnEnable()
+    {
+        GameEvents.MissionCompletedEvent += OnMissionCompleted;
+        GameEvents.FishBookFishUpdatedEvent += OnFishBookFishUpdated;
+    }
+
+    private void OnDisable()
+    {
+        GameEvents.MissionCompletedEvent -= OnMissionCompleted;
+        GameEvents.FishBookFishUpdatedEvent -= OnFishBookFishUpdated;
+    }
+
+    private void OnMissionCompleted(Mission mission)
+    {
+        PopupManager.Instance.Push(PopupLocationMission.Create(mission));
+    }
+
+    private void OnFishBookFishUpdated(FishProfile newProfile, FishProfile oldProfile)
+    {
+        FishBookConfig fishBook = Databases.FishBookDB.GetFishBookConfigForFish(newProfile.Config);
+        if (fishBook.IsValid())
+        {
+            PopupManager.Instance.Push(PopupFishbookCollection.Create(new MuseumCollection(fishBook, newProfile, oldProfile)));
+        }
+    }
+
+    // - HUD buttons -
+
+    public void ShowCheats()
+    {
+        PopupManager.Instance.Push(PopupInGameCheat.Create(Config, _weatherManager));
+    }
+
+    public void BackToMap()
+    {
+        LoadingManager.Instance.Load(new LoadConfigMenu(LoadConfigMenu.NextMenuPage.world));
+    }
+
     public SpawnController GetSpawnController()
     {
         return _spawnController;

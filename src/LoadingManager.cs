@@ -5,8 +5,14 @@ using UnityEngine;
 /// </summary>
 public class LoadingManager : AutoSingleton<LoadingManager>
 {
+    private GameObject _cheats;
+
     public void Load(LoadConfig config)
     {
+        // A scene change: the popups and the cheats page go with the scene.
+        PopupManager.Instance.Clear();
+        Destroy(_cheats);
+
         if (config is LoadConfigMenu)
         {
             // The world page is the only one.
@@ -28,6 +34,16 @@ public class LoadingManager : AutoSingleton<LoadingManager>
         {
             Debug.LogWarning("Cannot load " + config);
         }
+    }
+
+    /// <summary>
+    /// The cheats page is a scene of its own, in place of the menus until the next load.
+    /// </summary>
+    public void LoadCheats()
+    {
+        PopupManager.Instance.Clear();
+        MenuManager.Instance.Clear();
+        _cheats = Instantiate(Resources.Load(typeof(MenuCheats).ToString())) as GameObject;
     }
 
     /// <summary>

@@ -54,6 +54,21 @@ public class PopupManager : AutoSingleton<PopupManager>
         }
     }
 
+    /// <summary>
+    /// A scene change: closes the waiting popups, then the shown ones.
+    /// </summary>
+    public void Clear()
+    {
+        foreach (Popup popup in _queue.ToArray())
+        {
+            popup.Close();
+        }
+        for (int i = _stack.Count - 1; i >= 0; i--)
+        {
+            _stack[i].Close();
+        }
+    }
+
     // The sorting order of the shown popup's canvas.
     public int GetDepth()
     {

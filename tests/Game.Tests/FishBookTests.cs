@@ -233,13 +233,12 @@ public class FishBookTests : GameTest
         Assert.True(full.IsFull());
     }
 
-    // One museum: a 50 coins threshold. The popup comes once per resume, never stacked twice.
+    // One museum: a 50 coins threshold. The popup comes at launch and once per resume, never stacked twice.
     [Fact]
     public void ClaimPopupComesOncePerResumeWhenLootPassesTheThreshold()
     {
         BootWith(BookOf("fishPerch", 0.5f, "fishPike", 0.5f), new ArrayList { Museum("world0", 3600) });
-        Assert.Equal(0, Count<PopupMuseumClaim>());
-        Resume();
+        Assert.Equal(1, Count<PopupMuseumClaim>());
         Resume();
         Assert.Equal(1, Count<PopupMuseumClaim>());
         PopupManager.Instance.Pop();

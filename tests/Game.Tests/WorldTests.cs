@@ -254,9 +254,11 @@ public class WorldTests : GameTest
         Assert.Equal(1, bounties.GetClaimableMissionCount());
         Assert.Equal(2, bounties.GetNewMissionCount());
 
+        // The location's own pike mission shows first, then the bounty.
+        Open<PopupLocationMission>().Single().ExecuteDefaultAction();
+        EngineLoop.Run(1);
         int coins = Player.Current.Loot.Get(LootDatabase.LOOT_COIN_ID).Amount;
-        Popup popup = PopupLocationMission.Create(pike);
-        PopupManager.Instance.Push(popup);
+        Popup popup = Open<Popup>().Single();
         Assert.Equal(new[] { "Bounty", "Catch a Pike", "<sprite=6>210" }, Texts(popup));
         popup.Dismiss();
         Assert.True(popup != null);
@@ -276,9 +278,9 @@ public class WorldTests : GameTest
         Catch("fishPerch");
         Catch("fishPike");
         Mission[] done = Player.Current.Progress.GetMissions(Location("locationPond")).Where(m => m.IsCompleted).ToArray();
-        Popup popup = PopupLocationMission.Create(done[0]);
-        PopupManager.Instance.Push(popup);
-        Assert.Equal("Mission", Texts(popup)[0]);
+        // Shown for the first mission completed in play.
+        Popup popup = Open<Popup>().Single();
+        Assert.Equal(new[] { "Mission", "Catch a Perch" }, Texts(popup).Take(2));
 
         done[1].Claim();
         EngineLoop.Run(1);
