@@ -34,6 +34,12 @@ public class ContentAchievements : ContentMenu
         Refresh();
     }
 
+    // The claim button: claims every achievement waiting to be claimed.
+    public void Claim()
+    {
+        Player.Current.Achievements.GetClaimableAchievements().ForEach(a => a.Claim());
+    }
+
     private void Refresh()
     {
         if (_completed != null)

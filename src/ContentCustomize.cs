@@ -8,7 +8,7 @@ public class ContentCustomize : ContentMenu
 	// constants
 	public const string _charactersTabId = "character";
 	public const string _hatsTabId = "hat";
-	public const string _boatsTabId = "shop";
+	public const string _boatsTabId = "boat";
 	// serializable fields
 	[SerializeField]
 	private WidgetToggleGroup _toggleGroup;

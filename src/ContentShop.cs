@@ -20,6 +20,12 @@ public class ContentShop : ContentMenu {
 
     // Setup
     public ContentShop Setup() {
+        foreach (string shopId in new string[] { "coins", "cash" }) {
+            foreach (ProductConfig product in Databases.ProductDB.GetProductConfigs(shopId)) {
+                WidgetCustomizeShopItem.Create(product).transform.SetParent(_scrollRect.content, false);
+            }
+            GameEvents.OnShopVisited(shopId, false);
+        }
         return this;
     }
 }

@@ -87,7 +87,11 @@ public class PlayerAchievementsProfile : Profile {
 		return _achievements.Count;
 	}
 
+	public List<Achievement> GetClaimableAchievements() {
+		return _achievements.FindAll(a => a.IsCompleted && !a.IsClaimed);
+	}
+
 	public int GetClaimableAchievementCount() {
-		return _achievements.FindAll(a => a.IsCompleted && !a.IsClaimed).Count;
+		return GetClaimableAchievements().Count;
 	}
 }

@@ -38,6 +38,7 @@ public class RewardManager : AutoSingleton<RewardManager>
     GameEvents.VideoRewardClaimedEvent += OnVideoRewardClaimed;
     GameEvents.InviteRewardRedeemedEvent += OnInviteRewardRedeemed;
     GameEvents.PowerupReceivedEvent += OnPowerupReceived;
+    GameEvents.InventoryChangedEvent += OnInventoryChanged;
   }
 
   private void OnDisable()
@@ -61,6 +62,7 @@ public class RewardManager : AutoSingleton<RewardManager>
     GameEvents.VideoRewardClaimedEvent -= OnVideoRewardClaimed;
     GameEvents.InviteRewardRedeemedEvent -= OnInviteRewardRedeemed;
     GameEvents.PowerupReceivedEvent -= OnPowerupReceived;
+    GameEvents.InventoryChangedEvent -= OnInventoryChanged;
   }
 
   private void OnBackendRewardClaimed(IReward reward, bool isSilentReward)
@@ -314,6 +316,24 @@ public class RewardManager : AutoSingleton<RewardManager>
           ShowPopupRewards(rewards, "txt_popupRewardTitle", PopupPriority.normal);
         }
       }
+    }
+  }
+
+  /// <summary>
+  /// A loot box is opened as it arrives: each box is taken, its reward redeemed, and what came out
+  /// is shown under the box's title.
+  /// </summary>
+  private void OnInventoryChanged(Inventory inventory, int delta, EventContext e)
+  {
+    if (delta > 0 && LootDatabase.IsLootBox(inventory.LootId))
+    {
+      Player.Current.Loot.Add(new Inventory(inventory.LootId, -delta), null);
+      var rewards = new List<IReward>();
+      for (int i = 0; i < delta; i++)
+      {
+        rewards.AddRange(RewardFactory.Create(LootDatabase.GetLootBoxRewardId(inventory.LootId), null).Redeem());
+      }
+      ShowPopupRewards(rewards, Databases.LootDB.GetLootConfig(inventory.LootId).GetTitle());
     }
   }
 

@@ -178,7 +178,7 @@ public class GearTests : GameTest
         }
         Assert.Equal(new[] { "productCustomize1" }, bought.Select(p => p.Id));
         Assert.Equal(0, Amount(LootDatabase.LOOT_COIN_ID));
-        Assert.Equal(1, Amount(LootDatabase.LOOT_TACKLE_BOX_PLASTIC_ID));
+        Assert.Equal(0, Amount(LootDatabase.LOOT_TACKLE_BOX_PLASTIC_ID));
         Assert.False(items[0].transform.Find("_badge").gameObject.activeSelf);
     }
 

@@ -288,13 +288,14 @@ public class RewardTests : GameTest
         Assert.Equal(300, Loot("lootCoin"));
         Assert.Null(Shown());
 
-        // A fish book reward of loot: redeemed, not shown.
+        // A fish book reward of a loot box: opened, only what came out of it is shown.
         GameEvents.OnFishBookEntryRewardClaimed(Databases.FishBookDB.GetFishBookConfigsFromWorldId("world0").First(), Rating.A);
         EngineLoop.Run(2);
-        Assert.Equal(1, Loot(LootDatabase.LOOT_TACKLE_BOX_METAL_ID));
-        Assert.Null(Shown());
+        Assert.Equal(0, Loot(LootDatabase.LOOT_TACKLE_BOX_METAL_ID));
+        Assert.Equal("Metal Tackle Box", ShownTexts()[0]);
+        CloseAll();
 
-        // Random rewards in table order: coins and cash are shown, a tackle box is not.
+        // Random rewards in table order: coins and cash are shown, a tackle box by what came out of it.
         Player.Current.Rewards.ClaimNextReward();
         GameEvents.OnVideoRewardClaimed(PlacementId.VideoRandomRewardClaim);
         EngineLoop.Run(2);
@@ -303,8 +304,8 @@ public class RewardTests : GameTest
         Assert.Equal(3, Loot("lootCash"));
         Player.Current.Rewards.ClaimNextReward();
         EngineLoop.Run(2);
-        Assert.Equal(1, Loot(LootDatabase.LOOT_TACKLE_BOX_PLASTIC_ID));
-        Assert.Null(Shown());
+        Assert.Equal(0, Loot(LootDatabase.LOOT_TACKLE_BOX_PLASTIC_ID));
+        Assert.Equal("Plastic Tackle Box", ShownTexts()[0]);
     }
 
     [Fact]
