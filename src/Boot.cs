@@ -26,6 +26,7 @@ public class Boot : MonoBehaviour {
     }
 
     void OnApplicationPause(bool paused) {
+        GameEvents.OnGamePaused(paused);
         if (paused) {
             Player.Current.Save();
         }

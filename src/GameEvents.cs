@@ -8,6 +8,7 @@ using System.Collections.Generic;
 public static class GameEvents
 {
     public static event Action<bool> GamePausedEvent;
+    public static void OnGamePaused(bool pause) { if (GamePausedEvent != null) GamePausedEvent(pause); }
     public static event Action<string, MovingBody> LootSpawnedEvent;
     public static void OnLootSpawned(string lootId, MovingBody body) { if (LootSpawnedEvent != null) LootSpawnedEvent(lootId, body); }
     public static event Action<string> LootCollectedEvent;

@@ -12,6 +12,13 @@ public class MenuContent : Menu
     [SerializeField]
     private WidgetLocalizedText _title;
 
+    // The coin counter holds the vacuum point that flying coins land on.
+    [SerializeField]
+    private WidgetInventory _coins;
+
+    [SerializeField]
+    private WidgetInventory _cash;
+
     private ContentMenu _content;
 
     public static MenuContent Create(ContentMenu content)
@@ -30,6 +37,16 @@ public class MenuContent : Menu
             string titleId = content.GetTitleId();
             _title.gameObject.SetActive(!string.IsNullOrEmpty(titleId));
             _title.SetTextId(titleId);
+        }
+
+        if (_coins != null)
+        {
+            _coins.Setup(LootDatabase.LOOT_COIN_ID);
+        }
+
+        if (_cash != null)
+        {
+            _cash.Setup(LootDatabase.LOOT_CASH_ID);
         }
 
         // A menu without an open animation has already opened when it was instantiated.

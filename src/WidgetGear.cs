@@ -50,11 +50,6 @@ public class WidgetGear : MonoBehaviour
             }
         }
 
-        if (_charge != null)
-        {
-            _charge.text = gear.Charge == int.MaxValue ? InlineSpriteHelper.GetTMProSprite(InlineSpriteHelper.INFINITE) : gear.Charge.ToString();
-        }
-
         Refresh();
     }
 
@@ -69,11 +64,13 @@ public class WidgetGear : MonoBehaviour
     private void OnEnable()
     {
         GameEvents.GearEquippedChangedEvent += OnGearEquippedChanged;
+        GameEvents.GearInventoryChangedEvent += OnGearInventoryChanged;
     }
 
     private void OnDisable()
     {
         GameEvents.GearEquippedChangedEvent -= OnGearEquippedChanged;
+        GameEvents.GearInventoryChangedEvent -= OnGearInventoryChanged;
     }
 
     private void OnGearEquippedChanged(Gear gear)
@@ -84,10 +81,24 @@ public class WidgetGear : MonoBehaviour
         }
     }
 
+    // A refill, a sale or an upgrade changes the charge or takes the gear away.
+    private void OnGearInventoryChanged(Gear gear, EventContext e)
+    {
+        if (_gear != null && gear.UID == _gear.UID)
+        {
+            Refresh();
+        }
+    }
+
     private void Refresh()
     {
         bool isEquipped = IsEquipped();
         bool owned = IsOwned();
+
+        if (_charge != null)
+        {
+            _charge.text = _gear.Charge == int.MaxValue ? InlineSpriteHelper.GetTMProSprite(InlineSpriteHelper.INFINITE) : _gear.Charge.ToString();
+        }
 
         if (_equipped != null)
         {

@@ -31,6 +31,25 @@ public class WidgetGears : MonoBehaviour
         }
     }
 
+    private void OnEnable()
+    {
+        GameEvents.GearInventoryChangedEvent += OnGearInventoryChanged;
+    }
+
+    private void OnDisable()
+    {
+        GameEvents.GearInventoryChangedEvent -= OnGearInventoryChanged;
+    }
+
+    // The list follows the inventory: a refilled charge, a sold or a replaced gear.
+    private void OnGearInventoryChanged(Gear gear, EventContext e)
+    {
+        if (gear.Type == SelectedGearType)
+        {
+            Setup(SelectedGearType);
+        }
+    }
+
     // An id that is not a gear type name is ignored.
     public void SelectType(string id)
     {

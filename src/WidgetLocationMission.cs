@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -11,8 +12,11 @@ public class WidgetLocationMission : MonoBehaviour
     [SerializeField]
     private GameObject _complete;
 
+    private LocationConfig _location;
+
     public void Setup(LocationConfig location)
     {
+        _location = location;
         float progression = Player.Current.Progress.GetMissionClaimedProgression(location);
 
         if (_progress != null)
@@ -24,6 +28,24 @@ public class WidgetLocationMission : MonoBehaviour
         if (_complete != null)
         {
             _complete.SetActive(progression >= 1f);
+        }
+    }
+
+    private void OnEnable()
+    {
+        GameEvents.MissionRedeemedEvent += OnMissionRedeemed;
+    }
+
+    private void OnDisable()
+    {
+        GameEvents.MissionRedeemedEvent -= OnMissionRedeemed;
+    }
+
+    private void OnMissionRedeemed(Mission mission, List<IReward> rewards)
+    {
+        if (_location.IsValid())
+        {
+            Setup(_location);
         }
     }
 }

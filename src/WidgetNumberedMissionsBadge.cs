@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using TMPro;
 
@@ -9,8 +10,11 @@ public class WidgetNumberedMissionsBadge : MonoBehaviour
     [SerializeField]
     private TextMeshProUGUI _count;
 
+    private LocationConfig _location;
+
     public void Setup(LocationConfig location)
     {
+        _location = location;
         int count = 0;
         foreach (Mission mission in Player.Current.Progress.GetMissions(location))
         {
@@ -25,5 +29,23 @@ public class WidgetNumberedMissionsBadge : MonoBehaviour
             _count.text = count.ToString();
         }
         gameObject.SetActive(count > 0);
+    }
+
+    private void OnEnable()
+    {
+        GameEvents.MissionRedeemedEvent += OnMissionRedeemed;
+    }
+
+    private void OnDisable()
+    {
+        GameEvents.MissionRedeemedEvent -= OnMissionRedeemed;
+    }
+
+    private void OnMissionRedeemed(Mission mission, List<IReward> rewards)
+    {
+        if (_location.IsValid())
+        {
+            Setup(_location);
+        }
     }
 }

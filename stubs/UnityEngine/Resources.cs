@@ -117,33 +117,40 @@ namespace UnityEngine
                 GameObject go = new GameObject(name);
                 if (script != null) go.AddComponent(script);
                 FillObject(go, 1);
-                foreach (string pair in values.Split(';', StringSplitOptions.RemoveEmptyEntries))
-                {
-                    string[] kv = pair.Split('=', 2);
-                    Component c = go.GetComponent(script);
-                    FieldInfo f = System.Linq.Enumerable.FirstOrDefault(Object.SerializedFields(script), x => x.Name == kv[0].Trim());
-                    if (f == null) Debug.LogWarning("Resources: no field " + kv[0] + " on prefab " + name);
-                    else if (typeof(Component).IsAssignableFrom(f.FieldType))
-                    {
-                        // A component field (of an abstract type) gets a child holding the script named, filled
-                        // as that script's own prefab.
-                        GameObject child = new GameObject(f.Name);
-                        child.transform.Attach(go.transform, false);
-                        f.SetValue(c, child.AddComponent(ComponentType(kv[1].Trim())));
-                        FillObject(child, 1);
-                    }
-                    else if (f.FieldType == typeof(GameObject))
-                    {
-                        // A GameObject field's child holds the script named, filled as that script's own prefab.
-                        GameObject child = (GameObject)f.GetValue(c);
-                        child.AddComponent(ComponentType(kv[1].Trim()));
-                        FillObject(child, 1);
-                    }
-                    else f.SetValue(c, f.FieldType.IsEnum ? Enum.Parse(f.FieldType, kv[1]) : Convert.ChangeType(kv[1], f.FieldType, System.Globalization.CultureInfo.InvariantCulture));
-                }
+                SetValues(go, script, values, name);
                 return go;
             }
             finally { EngineLoop._building--; }
+        }
+
+        // Sets the script's serialized values on the object, as the prefab row gives them.
+        static void SetValues(GameObject go, Type script, string values, string name)
+        {
+            foreach (string pair in values.Split(';', StringSplitOptions.RemoveEmptyEntries))
+            {
+                string[] kv = pair.Split('=', 2);
+                Component c = go.GetComponent(script);
+                FieldInfo f = System.Linq.Enumerable.FirstOrDefault(Object.SerializedFields(script), x => x.Name == kv[0].Trim());
+                if (f == null) Debug.LogWarning("Resources: no field " + kv[0] + " on prefab " + name);
+                else if (typeof(Component).IsAssignableFrom(f.FieldType) && f.GetValue(c) == null)
+                {
+                    // A component field (of an abstract type) gets a child holding the script named, filled
+                    // as that script's own prefab.
+                    GameObject child = new GameObject(f.Name);
+                    child.transform.Attach(go.transform, false);
+                    f.SetValue(c, child.AddComponent(ComponentType(kv[1].Trim())));
+                    FillObject(child, 1);
+                }
+                else if (f.FieldType == typeof(GameObject) || typeof(Component).IsAssignableFrom(f.FieldType))
+                {
+                    // A GameObject field's child (or a component field's) holds the script named too, filled as that
+                    // script's own prefab.
+                    GameObject child = f.GetValue(c) as GameObject ?? ((Component)f.GetValue(c)).gameObject;
+                    child.AddComponent(ComponentType(kv[1].Trim()));
+                    FillObject(child, 1);
+                }
+                else f.SetValue(c, f.FieldType.IsEnum ? Enum.Parse(f.FieldType, kv[1]) : Convert.ChangeType(kv[1], f.FieldType, System.Globalization.CultureInfo.InvariantCulture));
+            }
         }
 
         // Fills the object's components (the script and what it requires).
@@ -168,6 +175,9 @@ namespace UnityEngine
                     Component c = typeof(Transform).IsAssignableFrom(ft) ? child.transform : child.AddComponent(ft);
                     f.SetValue(target, c);
                     if (depth < TemplateDepth) FillObject(child, depth + 1);
+                    // A script with its own prefab row gets that row's values.
+                    string[] row;
+                    if (Prefabs.TryGetValue(ft.ToString(), out row) && row.Length > 2) SetValues(child, ft, row[2].Trim(), ft.ToString());
                 }
                 else if (ft.IsArray) f.SetValue(target, Array.CreateInstance(ft.GetElementType(), 0));
                 else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(target, Activator.CreateInstance(ft));

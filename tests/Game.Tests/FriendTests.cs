@@ -204,7 +204,7 @@ public class FriendTests : GameTest
         Score(Befriend(Account("Cyd")).Rid, "fishPike", 300000);
         Score(MyRid, "fishTrout", 100000);
         Score(MyRid, "fishPike", 500000);
-        Assert.Equal(new[] { "Ann 0.9 1.", "Bob 0.9 1.", "You 0.5 2.", "Cyd 0.3 3." }, ShowPikeBoard());
+        Assert.Equal(new[] { "Ann 1.12 m 1.", "Bob 1.12 m 1.", "You 80 cm 2.", "Cyd 64 cm 3." }, ShowPikeBoard());
         Assert.True(Child(Shown<PopupLeaderboardFish>().GetComponentsInChildren<WidgetLeaderboardFriendsEntry>()[2], "_backgroundSelected").activeSelf);
         LeaderboardsManager.Instance.RefreshFriendsLeaderboard("fishTrout", true);
         EngineLoop.Run(1);
