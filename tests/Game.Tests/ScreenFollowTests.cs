@@ -104,6 +104,7 @@ public class ScreenFollowTests : GameTest
     {
         Save(new Hashtable { { "FishBook", new Hashtable { { "Book", new ArrayList { new Hashtable { { "FishId", "fishPike" }, { "Factor", 0.5 } } } } } } });
         Boot();
+        PopupManager.Instance.Pop(); // the museum's launch claim popup
         Worlds().ShowLocation("locationPond");
         EngineLoop.Run(2);
         Shown<ContentLocation>().OnTabSelected(ContentLocation._regularTabId);
