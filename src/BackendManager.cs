@@ -99,10 +99,17 @@ public class BackendManager : AutoSingleton<BackendManager>
     }
 
     /// <summary>
-    /// Links a signed-in social network user to the account.
+    /// Links a signed-in social network user to the account. A user already linked to another account
+    /// with a save is not: both identities are offered to choose from.
     /// </summary>
     public void LinkIdentity(SocialIdentity identity)
     {
+        ServerAccount linked = identity != null ? ValnevexServer.FindLinked(identity.Platform.ToString(), identity.Id) : null;
+        if (linked != null && linked.Rid != Credentials.Rid && linked.PrivateData != null)
+        {
+            AutoSingleton<PopupManager>.Instance.Push(PopupCloudIdentities.Create(new List<ProfileIdentity> { GetProfileIdentity(linked), GetProfileIdentity(ValnevexServer.FindAccount(Credentials.Rid)) }, true));
+            return;
+        }
         if (identity == null || !ValnevexServer.LinkIdentity(Credentials.Rid, identity.Platform.ToString(), identity.Id, identity.Name, identity.PictureUrl))
         {
             Debug.LogWarning("Unable to link social identity");
@@ -111,13 +118,39 @@ public class BackendManager : AutoSingleton<BackendManager>
         SetAccount(ValnevexServer.FindAccount(Credentials.Rid));
     }
 
+    /// <summary>
+    /// The accounts of the signed-in social network users, each once, then the player's own.
+    /// </summary>
+    public List<ProfileIdentity> GetSignedInIdentities()
+    {
+        List<ProfileIdentity> profiles = new List<ProfileIdentity>();
+        foreach (SocialPlatformType type in new SocialPlatformType[] { SocialPlatformType.facebook, SocialPlatformType.gameCenter, SocialPlatformType.googlePlay })
+        {
+            SocialIdentity user = AutoSingleton<SocialManager>.Instance.GetLoginService(type).GetSocialIdentity();
+            ServerAccount account = user != null ? ValnevexServer.FindLinked(type.ToString(), user.Id) : null;
+            if (account != null && account.Rid != Credentials.Rid && !profiles.Exists(p => p.Identity.ValnevexCredentials.Rid == account.Rid))
+            {
+                profiles.Add(GetProfileIdentity(account));
+            }
+        }
+        profiles.Add(GetProfileIdentity(ValnevexServer.FindAccount(Credentials.Rid)));
+        return profiles;
+    }
+
     private void SetAccount(ServerAccount account)
     {
         Credentials = new Credentials(account.Rid, account.PublicId, account.Username, account.FacebookId, account.GameCenterId, account.GoogleId);
     }
 
+    private static ProfileIdentity GetProfileIdentity(ServerAccount account)
+    {
+        return new ProfileIdentity(new CloudIdentity(new Credentials(account.Rid, account.PublicId, account.Username, account.FacebookId, account.GameCenterId, account.GoogleId)),
+            account.PrivateData != null ? new CloudProfileData(account.PrivateData.hashtableFromJson()) : null);
+    }
+
     /// <summary>
-    /// Uploads the current player's save and public part, and posts its stars on the progression board.
+    /// Uploads the current player's save and public part, and posts its stars on the progression board,
+    /// its fisher score on the rating board and its medal score on the medals board.
     /// </summary>
     private void SaveCloudProfile()
     {
@@ -142,6 +175,8 @@ public class BackendManager : AutoSingleton<BackendManager>
             return;
         }
         ValnevexServer.PostScore(Credentials.Rid, LeaderboardType.progression.ToString(), Player.Current.Progress.GetGlobalProgressionCount(), true);
+        ValnevexServer.PostScore(Credentials.Rid, LeaderboardType.leaderbardRating.ToString(), Player.Current.FishBook.GetTotalFisherScore(), true);
+        ValnevexServer.PostScore(Credentials.Rid, LeaderboardType.leaderbardTournamentMedals.ToString(), AutoSingleton<TournamentManager>.Instance.GetProfile().Rating, true);
     }
 
     /// <summary>

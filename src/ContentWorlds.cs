@@ -156,4 +156,17 @@ public class ContentWorlds : ContentMenu {
     public void ShowCredits() {
         PopupManager.Instance.Push(PopupCredits.Create());
     }
+
+    public void SignIn(string platform) {
+        ISocialLogin login = SocialManager.Instance.GetLoginService(EnumUtil.Parse<SocialPlatformType>(platform, SocialPlatformType.offline));
+        if (login != null) {
+            login.Login(null, Debug.LogWarning);
+        } else {
+            Debug.LogWarning("Unknown sign-in: " + platform);
+        }
+    }
+
+    public void ShowCloudIdentities() {
+        PopupManager.Instance.Push(PopupCloudIdentities.Create(BackendManager.Instance.GetSignedInIdentities(), false));
+    }
 }

@@ -28,10 +28,15 @@ public class PopupAddFriend : PopupContent
         return Popup;
     }
 
-    // An empty code keeps the popup open.
     public void AddFriend()
     {
-        string code = _code != null && _code.text != null ? _code.text.Trim() : string.Empty;
+        AddFriend(_code != null ? _code.text : null);
+    }
+
+    // The code as typed; an empty code keeps the popup open.
+    public void AddFriend(string typed)
+    {
+        string code = typed != null ? typed.Trim() : string.Empty;
         if (code.Length > 0)
         {
             AutoSingleton<SocialManager>.Instance.Friends.AddFriend(code);

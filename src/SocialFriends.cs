@@ -63,6 +63,10 @@ public class SocialFriends
                 case AddFriendResult.Added:
                     Load();
                     BackendEvents.OnFriendAddSuccess(friend.Rid);
+                    // The server answers an add with the new friends list, handed on as a reload.
+                    BackendEvents.OnFriendsValnevexLoaded(GetFriends());
+                    // The friends' stars are fetched again with each new or removed friend.
+                    AutoSingleton<LeaderboardsManager>.Instance.RefreshFriendsLeaderboard(LeaderboardType.progression.ToString(), true);
                     break;
                 case AddFriendResult.NotFound:
                     BackendEvents.OnFriendAddNotFound(publicId);
@@ -91,6 +95,7 @@ public class SocialFriends
                     _friends.RemoveAll(f => f.ValnevexId == valnevexId);
                 }
                 BackendEvents.OnFriendRemoveSuccess(valnevexId);
+                AutoSingleton<LeaderboardsManager>.Instance.RefreshFriendsLeaderboard(LeaderboardType.progression.ToString(), true);
                 if (onSuccess != null) onSuccess();
             }
             else

@@ -145,9 +145,8 @@ public class WidgetFriends : MonoBehaviour
 
     private void OnFriendAdded(string id)
     {
-        Refresh(AutoSingleton<SocialManager>.Instance.Friends.GetFriends());
-        // Runs after the rebuild, so rows created above were set up before this friend counted
-        // toward the invites.
+        // The rows are rebuilt by the friends list that follows, with this friend counted toward
+        // the invites.
         Player.Current.Invites.AddPlayingFriend(id);
     }
 

@@ -1,7 +1,7 @@
 // Stands in for UnityEngine.Resources: files beside the assemblies under Resources/ are TextAssets; prefabs are
 // templates built from Resources/Prefabs.txt (Name, Script, Fields: the script's serialized values as
-// field=value;field=value, a component or GameObject field's value naming the script its child holds) or from a component type
-// of that name.
+// field=value;field=value, a component or GameObject field's value naming the script its child holds, or Row/ naming
+// a row object that holds its child) or from a component type of that name.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -123,6 +123,13 @@ namespace UnityEngine
                     Component c = go.GetComponent(script);
                     FieldInfo f = System.Linq.Enumerable.FirstOrDefault(Object.SerializedFields(script), x => x.Name == kv[0].Trim());
                     if (f == null) Debug.LogWarning("Resources: no field " + kv[0] + " on prefab " + name);
+                    else if (kv[1].EndsWith("/"))
+                    {
+                        // The field's child sits in a row of its own, as a label in its line.
+                        Transform row = new GameObject(kv[1].TrimEnd('/')).transform;
+                        row.Attach(go.transform, false);
+                        ((Component)f.GetValue(c)).transform.Attach(row, false);
+                    }
                     else if (typeof(Component).IsAssignableFrom(f.FieldType))
                     {
                         // A component field (of an abstract type) gets a child holding the script named, filled

@@ -1,4 +1,4 @@
-// Stands in for the Valnevex game server (backend SDK): one player's account as the server keeps it, in memory.
+// Stands in for the Valnevex game server (backend SDK): one player's account as the server keeps it.
 using System;
 using System.Collections.Generic;
 

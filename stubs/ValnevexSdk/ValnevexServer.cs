@@ -1,9 +1,13 @@
 // Stands in for the Valnevex game server and its SDK: accounts and cloud profiles, friends, leaderboards (the
-// tournaments' boards among them), messages and push notifications. All is kept in memory in this process and
-// every call answers from it at once; nothing goes to the network.
+// tournaments' boards among them), messages and push notifications. All is kept in one file under
+// $GAME_SERVER_PATH (by default a folder of the user's local application data), read at start and written on
+// each change, so that runs with their own save folders are players of one server; every call answers at once
+// and nothing goes to the network. After Reset the server is kept in memory only.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Text.Json;
 
 namespace ValnevexSdk
 {
@@ -26,16 +30,53 @@ namespace ValnevexSdk
             public long Order;
         }
 
+        private class State
+        {
+            public List<ServerAccount> Accounts = new List<ServerAccount>();
+            public Dictionary<string, List<ScoreRow>> Boards = new Dictionary<string, List<ScoreRow>>();
+            public int LastId;
+            public long LastOrder;
+        }
+
+        private static readonly JsonSerializerOptions Json = new JsonSerializerOptions { IncludeFields = true };
+        private static string _file;
         private static List<ServerAccount> _accounts = new List<ServerAccount>();
         private static Dictionary<string, List<ScoreRow>> _boards = new Dictionary<string, List<ScoreRow>>();
         private static int _lastId;
         private static long _lastOrder;
 
+        static ValnevexServer()
+        {
+            string path = Environment.GetEnvironmentVariable("GAME_SERVER_PATH");
+            if (string.IsNullOrEmpty(path))
+                path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "FishingGameServer");
+            _file = Path.Combine(path, "ValnevexServer.json");
+            if (File.Exists(_file))
+            {
+                State state = JsonSerializer.Deserialize<State>(File.ReadAllText(_file), Json);
+                _accounts = state.Accounts;
+                _boards = state.Boards;
+                _lastId = state.LastId;
+                _lastOrder = state.LastOrder;
+            }
+        }
+
+        private static void Save()
+        {
+            if (_file != null)
+            {
+                Directory.CreateDirectory(Path.GetDirectoryName(_file));
+                State state = new State { Accounts = _accounts, Boards = _boards, LastId = _lastId, LastOrder = _lastOrder };
+                File.WriteAllText(_file, JsonSerializer.Serialize(state, Json));
+            }
+        }
+
         /// <summary>
-        /// Forgets every account, score and message.
+        /// Forgets every account, score and message, and the file: the server is then kept in memory only.
         /// </summary>
         public static void Reset()
         {
+            _file = null;
             _accounts.Clear();
             _boards.Clear();
             _lastId = 0;
@@ -61,6 +102,7 @@ namespace ValnevexSdk
             }
             account.Language = language;
             account.LastLoginTime = DateTime.UtcNow;
+            Save();
             return account;
         }
 
@@ -75,6 +117,20 @@ namespace ValnevexSdk
         }
 
         /// <summary>
+        /// The account that a social network user ("facebook", "googlePlay" or "gameCenter") is linked to, or null.
+        /// </summary>
+        public static ServerAccount FindLinked(string platform, string userId)
+        {
+            switch (platform)
+            {
+                case "facebook": return _accounts.Find(a => a.FacebookId == userId);
+                case "googlePlay": return _accounts.Find(a => a.GoogleId == userId);
+                case "gameCenter": return _accounts.Find(a => a.GameCenterId == userId);
+                default: return null;
+            }
+        }
+
+        /// <summary>
         /// Binds the device to another account, which later logins from it then reach.
         /// </summary>
         public static ServerAccount BindDevice(string deviceId, string rid)
@@ -85,6 +141,7 @@ namespace ValnevexSdk
                 _accounts.ForEach(a => { if (a.DeviceId == deviceId) a.DeviceId = null; });
                 account.DeviceId = deviceId;
                 account.LastLoginTime = DateTime.UtcNow;
+                Save();
             }
             return account;
         }
@@ -110,6 +167,7 @@ namespace ValnevexSdk
             }
             if (!string.IsNullOrEmpty(name)) account.Username = name;
             if (!string.IsNullOrEmpty(pictureUrl)) account.PictureUrl = pictureUrl;
+            Save();
             return true;
         }
 
@@ -131,6 +189,7 @@ namespace ValnevexSdk
             {
                 rows.RemoveAll(r => r.Rid == rid);
             }
+            Save();
             return true;
         }
 
@@ -143,6 +202,7 @@ namespace ValnevexSdk
             }
             account.PrivateData = privateData;
             account.PublicData = publicData;
+            Save();
             return true;
         }
 
@@ -182,6 +242,7 @@ namespace ValnevexSdk
             }
             account.Friends.Add(friend.Rid);
             friend.Friends.Add(account.Rid);
+            Save();
             return AddFriendResult.Added;
         }
 
@@ -199,6 +260,7 @@ namespace ValnevexSdk
                 friend.Friends.Remove(rid);
                 friend.Blocked.Remove(rid);
             }
+            Save();
             return true;
         }
 
@@ -217,6 +279,7 @@ namespace ValnevexSdk
             {
                 account.Blocked.Add(friendRid);
             }
+            Save();
             return true;
         }
 
@@ -262,6 +325,7 @@ namespace ValnevexSdk
                 row.Score = score;
                 row.Order = ++_lastOrder;
             }
+            Save();
             return true;
         }
 
@@ -350,6 +414,7 @@ namespace ValnevexSdk
             {
                 recipient.Inbox.Add(new ServerMessage { Type = type, Title = title, Text = text, Data = data, Time = DateTime.UtcNow });
             }
+            Save();
             return true;
         }
 
@@ -365,6 +430,7 @@ namespace ValnevexSdk
             }
             List<ServerMessage> messages = new List<ServerMessage>(account.Inbox);
             account.Inbox.Clear();
+            Save();
             return messages;
         }
         #endregion
