@@ -33,7 +33,7 @@ public static class Program
                     case "frames": EngineLoop.Run(int.Parse(words[1])); break;
                     case "tap": Tap(words[1]); break;
                     case "call": Call(words[1], words.Skip(2).ToArray()); break;
-                    default: Console.WriteLine("commands: show, frames N, tap NAME, call TYPE.METHOD [ARG...], quit"); break;
+                    default: Console.WriteLine("commands: show, frames N, tap NAME, call TYPE[#N].METHOD [ARG...], quit"); break;
                 }
             }
             catch (Exception e)
@@ -119,9 +119,12 @@ public static class Program
 
     static void Call(string target, string[] args)
     {
+        // TYPE#N.METHOD: the Nth active component of that type, a row of a list.
         int dot = target.LastIndexOf('.');
-        Type type = typeof(Boot).Assembly.GetType(target.Substring(0, dot));
-        GameObject go = type == null ? null : FindInScreens(g => g.GetComponent(type) != null);
+        string[] typeAndRow = target.Substring(0, dot).Split('#');
+        Type type = typeof(Boot).Assembly.GetType(typeAndRow[0]);
+        int skip = typeAndRow.Length > 1 ? int.Parse(typeAndRow[1]) - 1 : 0;
+        GameObject go = type == null ? null : FindInScreens(g => g.GetComponent(type) != null && skip-- == 0);
         if (go == null)
         {
             Console.WriteLine("no active " + target.Substring(0, dot));

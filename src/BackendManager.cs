@@ -107,7 +107,7 @@ public class BackendManager : AutoSingleton<BackendManager>
         ServerAccount linked = identity != null ? ValnevexServer.FindLinked(identity.Platform.ToString(), identity.Id) : null;
         if (linked != null && linked.Rid != Credentials.Rid && linked.PrivateData != null)
         {
-            AutoSingleton<PopupManager>.Instance.Push(PopupCloudIdentities.Create(new List<ProfileIdentity> { GetProfileIdentity(linked), GetProfileIdentity(ValnevexServer.FindAccount(Credentials.Rid)) }, true));
+            AutoSingleton<PopupManager>.Instance.Push(PopupCloudIdentities.Create(new List<ProfileIdentity> { GetProfileIdentity(ValnevexServer.FindAccount(Credentials.Rid)), GetProfileIdentity(linked) }, true));
             return;
         }
         if (identity == null || !ValnevexServer.LinkIdentity(Credentials.Rid, identity.Platform.ToString(), identity.Id, identity.Name, identity.PictureUrl))

@@ -98,9 +98,9 @@ public class ServerTests : GameTest
         EngineLoop.Run(3);
 
         WidgetCloudIdentity[] rows = Shown<PopupCloudIdentities>().GetComponentsInChildren<WidgetCloudIdentity>();
-        Assert.Equal(new[] { "ID: " + a, "ID: " + b }, rows.Select(r => Texts(r)[1]));
+        Assert.Equal(new[] { "ID: " + b, "ID: " + a }, rows.Select(r => Texts(r)[1]));
         Assert.Equal(new[] { true, true }, rows.Select(r => Child(r, "_btnUse").activeSelf));
-        rows[0].Use();
+        rows[1].Use();
         EngineLoop.Run(3);
         Assert.Equal(a, Code);
         Assert.Equal(25, Player.Current.Loot.Get(LootDatabase.LOOT_CASH_ID).Amount);
