@@ -139,12 +139,17 @@ public class BackendManager : AutoSingleton<BackendManager>
 
     private void SetAccount(ServerAccount account)
     {
-        Credentials = new Credentials(account.Rid, account.PublicId, account.Username, account.FacebookId, account.GameCenterId, account.GoogleId);
+        Credentials = GetCredentials(account);
+    }
+
+    private static Credentials GetCredentials(ServerAccount account)
+    {
+        return new Credentials(account.Rid, account.PublicId, account.Username, account.FacebookId, account.GameCenterId, account.GoogleId);
     }
 
     private static ProfileIdentity GetProfileIdentity(ServerAccount account)
     {
-        return new ProfileIdentity(new CloudIdentity(new Credentials(account.Rid, account.PublicId, account.Username, account.FacebookId, account.GameCenterId, account.GoogleId)),
+        return new ProfileIdentity(new CloudIdentity(GetCredentials(account)),
             account.PrivateData != null ? new CloudProfileData(account.PrivateData.hashtableFromJson()) : null);
     }
 

@@ -21,10 +21,9 @@ public class ContentShop : ContentMenu {
     // Setup
     public ContentShop Setup() {
         foreach (string shopId in new string[] { "coins", "cash" }) {
-            foreach (ProductConfig product in Databases.ProductDB.GetProductConfigs(shopId)) {
-                WidgetCustomizeShopItem.Create(product).transform.SetParent(_scrollRect.content, false);
-            }
-            GameEvents.OnShopVisited(shopId, false);
+            WidgetShop shop = (Instantiate(Resources.Load(typeof(WidgetShop).ToString())) as GameObject).GetComponent<WidgetShop>();
+            shop.transform.SetParent(_scrollRect.content, false);
+            shop.Setup(shopId);
         }
         return this;
     }
