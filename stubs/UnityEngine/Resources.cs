@@ -12,10 +12,10 @@ namespace UnityEngine
 {
     public static class Resources
     {
-        const int TemplateDepth = 3;
         static readonly Dictionary<string, Object> _cache = new Dictionary<string, Object>();
         static readonly Dictionary<string, Type> _types = new Dictionary<string, Type>();
         static Dictionary<string, string[]> _prefabs;
+        static readonly HashSet<Type> _filling = new HashSet<Type>();
 
         static string Folder { get { return Path.Combine(AppContext.BaseDirectory, "Resources"); } }
 
@@ -116,7 +116,7 @@ namespace UnityEngine
             {
                 GameObject go = new GameObject(name);
                 if (script != null) go.AddComponent(script);
-                FillObject(go, 1);
+                FillObject(go);
                 SetValues(go, script, values, name);
                 return go;
             }
@@ -146,7 +146,7 @@ namespace UnityEngine
                     GameObject child = new GameObject(f.Name);
                     child.transform.Attach(go.transform, false);
                     f.SetValue(c, child.AddComponent(ComponentType(kv[1].Trim())));
-                    FillObject(child, 1);
+                    FillObject(child);
                 }
                 else if (f.FieldType == typeof(GameObject) || typeof(Component).IsAssignableFrom(f.FieldType))
                 {
@@ -154,19 +154,28 @@ namespace UnityEngine
                     // script's own prefab.
                     GameObject child = f.GetValue(c) as GameObject ?? ((Component)f.GetValue(c)).gameObject;
                     child.AddComponent(ComponentType(kv[1].Trim()));
-                    FillObject(child, 1);
+                    FillObject(child);
                 }
                 else f.SetValue(c, f.FieldType.IsEnum ? Enum.Parse(f.FieldType, kv[1]) : Convert.ChangeType(kv[1], f.FieldType, System.Globalization.CultureInfo.InvariantCulture));
             }
         }
 
-        // Fills the object's components (the script and what it requires).
-        static void FillObject(GameObject go, int depth)
+        // Fills the object's components (the script and what it requires), whole, as Unity builds a prefab: a
+        // type that holds itself, directly or through its children, is filled once on each path.
+        static void FillObject(GameObject go)
         {
-            foreach (Component c in go._components.ToArray()) if (!(c is Transform)) Fill(c, depth);
+            foreach (Component c in go._components.ToArray()) if (!(c is Transform)) Fill(c);
         }
 
-        static void Fill(object target, int depth)
+        static void Fill(object target)
+        {
+            if (_filling.Contains(target.GetType())) return;
+            _filling.Add(target.GetType());
+            try { FillFields(target); }
+            finally { _filling.Remove(target.GetType()); }
+        }
+
+        static void FillFields(object target)
         {
             Component owner = target as Component;
             foreach (FieldInfo f in Object.SerializedFields(target.GetType()))
@@ -181,18 +190,18 @@ namespace UnityEngine
                     if (ft == typeof(GameObject)) { f.SetValue(target, child); continue; }
                     Component c = typeof(Transform).IsAssignableFrom(ft) ? child.transform : child.AddComponent(ft);
                     f.SetValue(target, c);
-                    if (depth < TemplateDepth) FillObject(child, depth + 1);
+                    FillObject(child);
                     // A script with its own prefab row gets that row's values.
                     string[] row;
                     if (Prefabs.TryGetValue(ft.ToString(), out row) && row.Length > 2) SetValues(child, ft, row[2].Trim(), ft.ToString());
                 }
                 else if (ft.IsArray) f.SetValue(target, Array.CreateInstance(ft.GetElementType(), 0));
                 else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(target, Activator.CreateInstance(ft));
-                else if (!ft.IsValueType && !typeof(Object).IsAssignableFrom(ft) && ft != typeof(string) && depth < TemplateDepth)
+                else if (!ft.IsValueType && !typeof(Object).IsAssignableFrom(ft) && ft != typeof(string))
                 {
                     object value = Object.NewInstance(ft);
                     f.SetValue(target, value);
-                    Fill(value, depth + 1);
+                    Fill(value);
                 }
             }
         }

@@ -357,5 +357,13 @@ public class TournamentTests : GameTest
         custom.Back();
         Assert.False(create.activeSelf);
         Assert.Equal(2, custom.GetComponentsInChildren<WidgetTournamentEntry>().Length);
+
+        // The details panel is built whole: its board shows the entered player's catch, its tiers and its price.
+        Catch(Hunted(t), 0.5f);
+        custom.GetComponentsInChildren<WidgetTournamentEntry>().First(e => Texts(e).Contains("Rookie Weekly \"You\"")).ShowDetails();
+        details = custom.GetComponentInChildren<WidgetTournamentDetailsCustom>();
+        Assert.Equal(new[] { "<sprite=31>1", "You", "80 cm", "1." }, Texts(Child(details, "_leaderboard").transform).Take(4));
+        Assert.Equal(3, Texts(Child(details, "_rewards").transform).Count(x => x.EndsWith("%")));
+        Assert.Equal(new[] { "<sprite=6>50" }, Texts(Child(details, "_price").transform));
     }
 }
