@@ -169,8 +169,7 @@ namespace UnityEngine
 
         static void Fill(object target)
         {
-            if (_filling.Contains(target.GetType())) return;
-            _filling.Add(target.GetType());
+            if (!_filling.Add(target.GetType())) return;
             try { FillFields(target); }
             finally { _filling.Remove(target.GetType()); }
         }

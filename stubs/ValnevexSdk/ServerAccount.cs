@@ -8,7 +8,8 @@ namespace ValnevexSdk
     {
         public string Rid;
         public string PublicId;
-        public string DeviceId;
+        // The devices that sign in to this account.
+        public List<string> Devices = new List<string>();
         public string Username;
         public string Language;
         public string PictureUrl = string.Empty;

@@ -89,14 +89,14 @@ namespace ValnevexSdk
         /// </summary>
         public static ServerAccount Login(string deviceId, string language)
         {
-            ServerAccount account = _accounts.Find(a => a.DeviceId == deviceId);
+            ServerAccount account = _accounts.Find(a => a.Devices.Contains(deviceId));
             if (account == null)
             {
                 _lastId++;
                 account = new ServerAccount();
                 account.Rid = "rid" + _lastId;
                 account.PublicId = (100000 + _lastId).ToString();
-                account.DeviceId = deviceId;
+                account.Devices.Add(deviceId);
                 account.Username = "Player" + account.PublicId;
                 _accounts.Add(account);
             }
@@ -131,15 +131,15 @@ namespace ValnevexSdk
         }
 
         /// <summary>
-        /// Binds the device to another account, which later logins from it then reach.
+        /// Binds the device to another account, which later logins from it then reach; the account's other devices keep it.
         /// </summary>
         public static ServerAccount BindDevice(string deviceId, string rid)
         {
             ServerAccount account = FindAccount(rid);
             if (account != null)
             {
-                _accounts.ForEach(a => { if (a.DeviceId == deviceId) a.DeviceId = null; });
-                account.DeviceId = deviceId;
+                _accounts.ForEach(a => a.Devices.Remove(deviceId));
+                account.Devices.Add(deviceId);
                 account.LastLoginTime = DateTime.UtcNow;
                 Save();
             }

@@ -115,5 +115,9 @@ public class ServerTests : GameTest
         EngineLoop.Run(1);
         Assert.Null(ValnevexServer.FindByPublicId(b));
         Assert.Single(Shown<PopupCloudIdentities>().GetComponentsInChildren<WidgetCloudIdentity>());
+
+        // A's phone keeps the account that B's phone joined.
+        Play("A");
+        Assert.Equal(a, Code);
     }
 }
