@@ -33,7 +33,10 @@ public static class Program
                     case "frames": EngineLoop.Run(int.Parse(words[1])); break;
                     case "tap": Tap(words[1]); break;
                     case "call": Call(words[1], words.Skip(2).ToArray()); break;
-                    default: Console.WriteLine("commands: show, frames N, tap NAME, call TYPE[#N].METHOD [ARG...], quit"); break;
+                    // The phone sends the game to the background and back.
+                    case "pause": EngineLoop.Pause(true); break;
+                    case "resume": EngineLoop.Pause(false); break;
+                    default: Console.WriteLine("commands: show, frames N, tap NAME, call TYPE[#N].METHOD [ARG...], pause, resume, quit"); break;
                 }
             }
             catch (Exception e)

@@ -1,4 +1,5 @@
-// Stands in for the device's local notification service: records what it is asked to schedule; nothing is shown.
+// Stands in for the device's local notification service: records what it is asked to schedule and prints it, as the
+// phone would show it.
 using System;
 using System.Collections.Generic;
 
@@ -21,6 +22,7 @@ namespace LocalNotifications
         public static void Schedule(DateTime date, string title, string message)
         {
             Scheduled.Add(new ScheduledNotification { Date = date, Title = title, Message = message });
+            Console.WriteLine("notification " + date.ToString("yyyy-MM-dd HH:mm") + ": " + title + " | " + message);
         }
 
         public static void CancelAll()
