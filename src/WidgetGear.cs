@@ -145,6 +145,7 @@ public class WidgetGear : MonoBehaviour
 
     public void Refill()
     {
-        Player.Current.Gear.Refill(_gear, _gear.Config.MaxQuantity - _gear.Charge);
+        // Only a limited charge below its maximum is refilled: an unlimited one stays as it is.
+        if (_gear.Charge < _gear.Config.MaxQuantity) Player.Current.Gear.Refill(_gear, _gear.Config.MaxQuantity - _gear.Charge);
     }
 }

@@ -155,5 +155,9 @@ public class NavigationTests : GameTest
         EngineLoop.Run(2);
         Assert.Equal(50, Player.Current.Gear.GetInventoryById("gearBaitWorld0Worm").Single().Charge);
         Assert.Equal(500, Coins());
+        Shown<WidgetGear>().Single(w => Texts(w).Contains("Bread Crumbs")).Refill();
+        EngineLoop.Run(2);
+        Assert.Equal(int.MaxValue, Player.Current.Gear.GetInventoryById("gearBaitWorld0Basic").Single().Charge);
+        Assert.Equal(500, Coins());
     }
 }
