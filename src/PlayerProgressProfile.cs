@@ -133,7 +133,7 @@ public class PlayerProgressProfile : Profile {
 	}
 
 	public bool IsLocationUnlocked(LocationConfig location) {
-		return _unlockedLocations.Contains(location.Id);
+		return _unlockedLocations.Contains(location.Id) || AutoSingleton<CheatsManager>.Instance.UnlockEverything.Enabled;
 	}
 
 	public bool IsWorldUnlocked(WorldConfig world) {

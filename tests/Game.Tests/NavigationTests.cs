@@ -110,9 +110,9 @@ public class NavigationTests : GameTest
     }
 
     // The cheats page stands in place of the menus; its fish list is the latest location's, and a
-    // catch from it needs no session. Closing it loads the map without it.
+    // catch from it needs no session. Closing it loads the map without it, where "unlock everything" opens every location.
     [Fact]
-    public void TheCheatsPageCatchesWithoutASessionAndItsCloseLoadsTheMap()
+    public void TheCheatsPageCatchesWithoutASessionUnlocksEverythingAndItsCloseLoadsTheMap()
     {
         Boot();
         Worlds().ShowCheats();
@@ -125,10 +125,13 @@ public class NavigationTests : GameTest
         Shown<WidgetCheatFishListEntry>().First(e => e.FishConfig.Id == "fishPike").Catch();
         Assert.NotNull(Player.Current.FishBook.GetFishProfile("fishPike"));
 
+        cheats.UnlockEverything();
         cheats.Close();
         EngineLoop.Run(2);
         Assert.True(cheats == null);
-        Assert.NotNull(Worlds());
+        Worlds().ShowLocation("locationRiver");
+        EngineLoop.Run(2);
+        Assert.Equal("Rushing River", Texts(Shown<Popup>().Single())[0]);
     }
 
     [Fact]
