@@ -7,6 +7,8 @@ using UnityEngine;
 public class Boot : MonoBehaviour {
 
     void Start() {
+        // The strings follow the device's language: French on a French device, English otherwise.
+        LocalizationManager.Language = Application.systemLanguage == SystemLanguage.French ? Language.french : Language.english;
         Databases.Load();
         Player.LoadCurrent();
         new GameObject("CameraGUI").AddComponent<CameraGUI>();

@@ -61,12 +61,33 @@ namespace UnityEngine
             }
         }
 
+        // The device's language, from the process's culture.
+        public static SystemLanguage systemLanguage
+        {
+            get
+            {
+                switch (System.Globalization.CultureInfo.CurrentCulture.TwoLetterISOLanguageName)
+                {
+                    case "en": return SystemLanguage.English;
+                    case "fr": return SystemLanguage.French;
+                    default: return SystemLanguage.Unknown;
+                }
+            }
+        }
+
         // Sends OnApplicationQuit to the scene's behaviours and saves PlayerPrefs, as the player does on quit.
         public static void Quit()
         {
             foreach (MonoBehaviour mb in EngineLoop.Behaviours()) if (mb.isActiveAndEnabled) Life.Send(mb, "OnApplicationQuit");
             PlayerPrefs.Save();
         }
+    }
+
+    public enum SystemLanguage
+    {
+        English,
+        French,
+        Unknown
     }
 
     public static class SystemInfo

@@ -1,11 +1,13 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
+using ValnevexSdk;
 using Xunit;
 
 public class StartTests : GameTest
@@ -179,15 +181,22 @@ public class StartTests : GameTest
         Assert.Equal(english.Length, credits.GetComponentsInChildren<TMPro.TextMeshProUGUI>().Length);
         Assert.Equal(new[] { "Credits", "Game Design", "Marie Tremblay", "Programming", "Louis Gagnon", "Chloé Roy", "Art", "Samuel Côté", "Thanks for playing!" }, english);
 
-        LocalizationManager.Language = Language.french;
+        // A French device: the game starts in French and the server records it.
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("fr-FR");
         try
         {
+            EngineLoop.Reset();
+            Boot();
+            Assert.Contains("Lacs verts", Texts(MenuManager.Instance.Top));
+            Assert.Equal("french", ValnevexServer.FindAccount(BackendManager.Instance.Credentials.Rid).Language);
             string[] french = Texts(PopupCredits.Create());
             Assert.Equal(new[] { "Conception du jeu", "Marie Tremblay", "Programmation" }, french.Skip(1).Take(3));
             Assert.Equal("Merci d'avoir joué !", french.Last());
         }
         finally
         {
+            CultureInfo.CurrentCulture = culture;
             LocalizationManager.Language = Language.english;
         }
     }
