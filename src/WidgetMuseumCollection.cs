@@ -21,6 +21,8 @@ public class WidgetMuseumCollection : MonoBehaviour
 
     public void Setup(MuseumCollection collection)
     {
+        // A collection built for a new catch shows that fish in its slot.
+        collection.UpdateWithNewFish();
         _collection = collection;
 
         _fish.ForEach(f => Destroy(f.gameObject));

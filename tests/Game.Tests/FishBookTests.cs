@@ -117,14 +117,22 @@ public class FishBookTests : GameTest
         }
     }
 
-    // Job 2: a complete collection is claimed a rating at a time from its popup, which then closes.
+    // Job 2: the catch that completes a collection shows it, new fish in its slot, in the popup that the played location
+    // opens; it is claimed a rating at a time from there, and the popup then closes.
     [Fact]
     public void CompleteCollectionIsClaimedFromItsPopupUntilNothingIsLeft()
     {
-        Boot();
-        foreach (string id in new[] { "fishPerch", "fishTrout", "fishPike", "fishBass" }) Catch(id, 0.5f); // Regular0, all B
+        BootWith(BookOf("fishPerch", 0.5f, "fishPike", 0.5f, "fishBass", 0.5f), null, "locationPond", "locationRiver");
+        PopupFishList.Create(Place("locationRiver")).GetComponentInChildren<PopupFishList>().GoFish();
+        EngineLoop.Run(3);
+        Catch("fishTrout", 0.5f); // Regular0, all B
+        EngineLoop.Run(2);
+        Shown<PopupLocationMission>().ExecuteDefaultAction();
+        EngineLoop.Run(2);
 
-        Popup popup = Show(PopupFishbookCollection.Create(new MuseumCollection(Regular0)));
+        Popup popup = Shown<PopupFishbookCollection>().GetComponentInParent<Popup>();
+        Assert.Equal(4, popup.GetComponentsInChildren<WidgetFish>().Count(f => Active(f, "_rating")));
+        Assert.True(On(popup, "_claimButton"));
 
         int coins = Coins();
         Tap(popup, "_claimButton");
