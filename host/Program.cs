@@ -71,7 +71,7 @@ public static class Program
 
     static void Print(Transform t, int depth)
     {
-        if (!t.gameObject.activeSelf) return;
+        if (!Drawn(t)) return;
         string shows = "";
         foreach (Component c in t.GetComponents<Component>())
         {
@@ -86,9 +86,16 @@ public static class Program
         }
     }
 
+    // Active, and not on a canvas that draws nothing (a menu below the top one).
+    static bool Drawn(Transform t)
+    {
+        Canvas canvas = t.GetComponent<Canvas>();
+        return t.gameObject.activeSelf && (canvas == null || canvas.enabled);
+    }
+
     static GameObject Find(Transform t, Func<GameObject, bool> match)
     {
-        if (!t.gameObject.activeInHierarchy) return null;
+        if (!t.gameObject.activeInHierarchy || !Drawn(t)) return null;
         if (match(t.gameObject)) return t.gameObject;
         for (int i = 0; i < t.childCount; i++)
         {

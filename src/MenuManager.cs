@@ -67,12 +67,12 @@ public class MenuManager : AutoSingleton<MenuManager>
         _container = null;
     }
 
-    // Only the menu: its canvas stays active, as it may still have to take the menu in.
+    // Only the top canvas draws: a menu below stays enabled, as its screen expects while another is on top.
     private void ShowTop(bool show)
     {
-        if (Top != null)
+        if (_canvases.Count > 0 && _canvases[_canvases.Count - 1] != null)
         {
-            Top.gameObject.SetActive(show);
+            _canvases[_canvases.Count - 1].Canvas.enabled = show;
         }
     }
 

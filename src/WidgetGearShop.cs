@@ -10,9 +10,11 @@ public class WidgetGearShop : MonoBehaviour
     private RectTransform _content;
 
     private List<WidgetGear> _widgets = new List<WidgetGear>();
+    private GearType _type;
 
     public void SetupCustomize(GearType type)
     {
+        _type = type;
         _widgets.ForEach(w => Destroy(w.gameObject));
         _widgets.Clear();
 
@@ -28,6 +30,25 @@ public class WidgetGearShop : MonoBehaviour
                     _widgets.Add(widget);
                 }
             }
+        }
+    }
+
+    private void OnEnable()
+    {
+        GameEvents.GearInventoryAddedEvent += OnGearInventoryAdded;
+    }
+
+    private void OnDisable()
+    {
+        GameEvents.GearInventoryAddedEvent -= OnGearInventoryAdded;
+    }
+
+    // The list follows the inventory: a customization that a tackle box bought in the shop gave.
+    private void OnGearInventoryAdded(Gear gear, EventContext e)
+    {
+        if (gear.Type == _type)
+        {
+            SetupCustomize(_type);
         }
     }
 

@@ -19,7 +19,7 @@ namespace UnityEngine
         public T[] GetComponentsInParent<T>(bool includeInactive = false) { return _go.GetComponentsInParent<T>(includeInactive); }
     }
 
-    // The game never disables a behaviour, so one is active and enabled while its object is active in the scene.
+    // The game disables no behaviour but a canvas (which sends no messages), so one is active and enabled while its object is active in the scene.
     public class Behaviour : Component
     {
         public bool isActiveAndEnabled { get { return !_destroyed && _go.activeInHierarchy; } }

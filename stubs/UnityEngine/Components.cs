@@ -21,6 +21,8 @@ namespace UnityEngine
     {
         [field: SerializeField] public int sortingOrder { get; set; }
         public Camera worldCamera { get; set; }
+        // A disabled canvas draws nothing and takes no touch; what it holds stays active.
+        [field: SerializeField] public bool enabled { get; set; } = true;
     }
 
     // With no controller nothing moves on: no state is ever current, and the parameters set on it are

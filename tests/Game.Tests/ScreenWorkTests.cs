@@ -48,13 +48,27 @@ public class ScreenWorkTests : GameTest
         Give(LootDatabase.LOOT_COIN_ID, 500);
         Worlds().ShowPlayer();
         Top<ContentPlayer>().ShowCustomizations();
-        Top<ContentCustomize>().GoToShop();
+        ContentCustomize customize = Top<ContentCustomize>();
+        customize.SelectTab(ContentCustomize._hatsTabId);
+        customize.GoToShop();
         Top<ContentCustomizeShop>().GetComponentsInChildren<WidgetCustomizeShopItem>()[0].PurchaseWithCash();
         EngineLoop.Run(3);
 
         Assert.Equal(0, Amount(LootDatabase.LOOT_TACKLE_BOX_PLASTIC_ID));
         GearConfig given = Player.Current.Gear.GetNewCustomizables().Single();
         Assert.Equal(new[] { "Plastic Tackle Box", given.GetTitle().ToString() }, Shown().Take(2));
+
+        // Back from the shop, the screen shows what reopening it shows, and the new marker stays until it closes.
+        PopupManager.Instance.Pop();
+        MenuManager.Instance.Top.Close();
+        string[] back = Texts(Top<ContentCustomize>());
+        Assert.Contains(given.GetTitle().ToString(), back);
+        Assert.Equal(given.Id, Player.Current.Gear.GetNewCustomizables().Single().Id);
+        MenuManager.Instance.Top.Close();
+        Assert.Empty(Player.Current.Gear.GetNewCustomizables());
+        Top<ContentPlayer>().ShowCustomizations();
+        Top<ContentCustomize>().SelectTab(ContentCustomize._hatsTabId);
+        Assert.Equal(back, Texts(Top<ContentCustomize>()));
     }
 
     [Fact]

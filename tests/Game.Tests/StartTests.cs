@@ -84,14 +84,15 @@ public class StartTests : GameTest
 
         Assert.Same(quests, MenuManager.Instance.Top);
         Assert.False(quests.IsOpening);
-        Assert.False(worlds.gameObject.activeInHierarchy);
+        Assert.False(worlds.GetComponentInParent<MenuCanvas>().Canvas.enabled);
+        Assert.True(worlds.gameObject.activeInHierarchy);
         Assert.Equal(1, quests.GetComponentInParent<MenuCanvas>().Canvas.sortingOrder);
 
         quests.Close();
         EngineLoop.Run(1);
         Assert.True(quests == null);
         Assert.Same(worlds, MenuManager.Instance.Top);
-        Assert.True(worlds.gameObject.activeInHierarchy);
+        Assert.True(worlds.GetComponentInParent<MenuCanvas>().Canvas.enabled);
 
         // A null menu is refused, and popping an empty stack does nothing.
         MenuManager.Instance.Push(null);
