@@ -95,7 +95,7 @@ public static class Program
 
     static GameObject Find(Transform t, Func<GameObject, bool> match)
     {
-        if (!t.gameObject.activeInHierarchy || !Drawn(t)) return null;
+        if (!Drawn(t)) return null;
         if (match(t.gameObject)) return t.gameObject;
         for (int i = 0; i < t.childCount; i++)
         {
