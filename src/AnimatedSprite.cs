@@ -34,6 +34,8 @@ public class AnimatedSprite : MonoBehaviour
 	
 	private IEnumerator AnimateCR()
 	{
+		// The first sprite shows for a whole frame before the cycle moves on.
+		yield return new WaitForSeconds(_frameTime);
 		while (true)
 		{
 			_sprites[_index].gameObject.SetActive(false);

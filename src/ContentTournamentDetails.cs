@@ -102,10 +102,11 @@ public class ContentTournamentDetails : ContentMenu {
 
     // Refresh
     void RefreshButtons() {
-        // Claim stays visible only while the tournament can still be claimed; claim success or
-        // failure events refresh it.
+        // Claim stays visible only while the tournament can still be claimed, and usable again
+        // after a failed claim; claim success or failure events refresh it.
         if (_claimBtn != null) {
             _claimBtn.gameObject.SetActive(_tournament.CanClaim());
+            _claimBtn.Button.interactable = true;
         }
     }
 

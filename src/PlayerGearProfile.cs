@@ -48,14 +48,15 @@ public class PlayerGearProfile : Profile {
 					string uid = JsonUtil.ExtractString(gearData, "Id");
 					
 					// The saved Id is normally a UID. If it is not found, it is read as a config
-					// id and matched against an inventory entry whose UID equals that config id.
+					// id and the first inventory gear of that config is equipped.
 					if(_gearInventory.ContainsKey(uid)) {
 						_equipped.Add(type, _gearInventory[uid]);
 					} else {
 						GearConfig config = Databases.GearDB.GetGearConfig(uid);
+						List<Gear> owned = GetInventoryById(config.Id);
 						
-						if(config.IsValid() && _gearInventory.ContainsKey(config.Id)) {
-							_equipped.Add(type, _gearInventory[config.Id]);
+						if(config.IsValid() && owned.Count > 0) {
+							_equipped.Add(type, owned[0]);
 						} else {
 							Debug.LogWarning("Can't equip unowned gear id: " + uid);
 						}
@@ -219,9 +220,10 @@ public class PlayerGearProfile : Profile {
 				Gear last = _equipped[gear.Type];
 				
 				// The slot is reassigned before Remove(last), so Remove sees that last is no
-				// longer equipped and does not look for a replacement.
+				// longer equipped and does not look for a replacement. Equipping the gear already
+				// in the slot keeps it.
 				_equipped[gear.Type] = gear;
-				if(last != null) {
+				if(last != null && last != gear) {
 					if(last.Config.IsUpgradable() || (!last.IsRepairable && (!last.Config.IsConsumable() && last.Charge == 0))) {
 						Remove(last);
 					}

@@ -129,9 +129,7 @@ public class PlayerShopProfile : Profile
     {
         Hashtable data = new Hashtable();
 
-        // The stored type name comes from PlayerGearProfile, not from this class; anything reading
-        // "Type" sees that name.
-        data[ "Type" ] = typeof( PlayerGearProfile ).ToString();
+        data[ "Type" ] = typeof( PlayerShopProfile ).ToString();
 
         ArrayList specialOffersProfileList = new ArrayList();
         foreach( SpecialOfferProfile sop in _specialOfferProfiles.Values )

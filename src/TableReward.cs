@@ -13,12 +13,12 @@ public class TableReward : Reward
 
   public TableReward(Dictionary<string, int> weightedIds, string id, EventContextIncome e) : base(id, e)
   {
-    _weightedIds = weightedIds;
+    _weightedIds = new Dictionary<string, int>();
     _table = new WeightedList<IReward>();
 
-    foreach (var key in _weightedIds.Keys)
+    foreach (var key in weightedIds.Keys)
     {
-      Add(key, _weightedIds[key]);
+      Add(key, weightedIds[key]);
     }
   }
 
@@ -28,7 +28,9 @@ public class TableReward : Reward
     if (innerReward != null)
     {
       _table.Add(innerReward, weight);
-      // The sum counts only ids that resolved, so the odds reflect what can actually be picked.
+      // The sum and the odds count only ids that resolved, so they reflect what can actually be
+      // picked.
+      _weightedIds[rewardId] = weight;
       _sum += weight;
     }
     else
@@ -78,8 +80,8 @@ public class TableReward : Reward
   }
 
   /// <summary>
-  /// Example: weights 3 and 1 give odds 0.75 and 0.25. An unknown id or a zero sum gives 0. Ids
-  /// that failed to resolve still return weight/sum, although they can never be picked.
+  /// Example: weights 3 and 1 give odds 0.75 and 0.25. An unknown id, one that failed to resolve,
+  /// or a zero sum gives 0.
   /// </summary>
   public float GetOdds(string rewardId)
   {

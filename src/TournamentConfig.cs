@@ -116,7 +116,8 @@ public struct TournamentConfig
 
     /// <summary>
     /// Walks tiers in order, summing player counts; e.g. portions 0.1 and 0.2 of 100 give positions
-    /// 1-10 tier 1, 11-30 tier 2. Past the summed total it returns Invalid.
+    /// 1-10 tier 1, 11-30 tier 2. The last tier takes every remaining position up to nbTotal; past
+    /// that it returns Invalid.
     /// </summary>
     public TournamentTier GetTier(long nbTotal, int position)
     {
@@ -124,7 +125,7 @@ public struct TournamentConfig
         foreach (TournamentTier tier in Tiers)
         {
             total += tier.GetPlayerNumber(nbTotal);
-            if (position <= total)
+            if (position <= total || (tier.IsLastTier && position <= nbTotal))
             {
                 return tier;
             }
@@ -186,8 +187,8 @@ public struct TournamentConfig
         DateTime now = UnbiasedTime.Instance.UtcNow();
         if (now < StartDate)
         {
-            // A negative Duration means a single window lasting until EndDate.
-            DateTime end = (Duration >= 0) ? StartDate.AddMinutes(Duration) : EndDate;
+            // Duration zero or less means a single window lasting until EndDate.
+            DateTime end = (Duration > 0) ? StartDate.AddMinutes(Duration) : EndDate;
             return new ScheduledEvent(StartDate, end);
         }
         else if (now >= EndDate)

@@ -130,18 +130,26 @@ public class TournamentManager : AutoSingleton<TournamentManager>
 
     private void SyncLocalScore(Tournament t, LeaderboardRanked leaderboard)
     {
-        // Server and local scores are reconciled in whichever direction is better.
+        // Server and local scores are reconciled in whichever direction is better for the mode.
         LeaderboardRankedEntry local = leaderboard.Entries.Find(e => e.ValnevexId == AutoSingleton<BackendManager>.Instance.Credentials.GetValnevexId());
         // Equal scores do nothing, which avoids re-posting on every leaderboard refresh.
         if (local == null ||                                                // we didn't send score to server yet
-            (local != null && local.Score < t.Mode.GetScore()))             // local score is better than server
+            (local != null && IsBetter(t.Mode, t.Mode.GetScore(), local.Score)))   // local score is better than server
         {
             t.PostScore();
         }
-        else if (local != null && local.Score > t.Mode.GetScore())          // server score is better
+        else if (local != null && IsBetter(t.Mode, local.Score, t.Mode.GetScore()))   // server score is better
         {
             t.Mode.OverwriteScore(local.Score);
         }
+    }
+
+    /// <summary>
+    /// Whether score ranks ahead of other in the mode's direction; a score of 0 is no score yet.
+    /// </summary>
+    private static bool IsBetter(Mode mode, float score, float other)
+    {
+        return mode.BiggerIsBetter ? score > other : score > 0 && (other == 0 || score < other);
     }
 
     private void CheckForNotifications(Tournament t, LeaderboardRanked leaderboard)
@@ -155,7 +163,7 @@ public class TournamentManager : AutoSingleton<TournamentManager>
                 LeaderboardRankedEntry second = leaderboard.Entries[1];
                 // Alerts the runner-up only if this player just took first place past that
                 // player's score.
-                if (localEntry != null && localEntry.RealPosition == 1 && second.Score > t.Mode.GetPreviousScore())
+                if (localEntry != null && localEntry.RealPosition == 1 && IsBetter(t.Mode, second.Score, t.Mode.GetPreviousScore()))
                 {
                     TournamentScoreContextData context;
                     context.ValnevexId = second.ValnevexId;

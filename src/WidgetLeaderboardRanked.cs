@@ -148,8 +148,13 @@ public class WidgetLeaderboardRanked : WidgetLeaderboard
     {
         if (_leaderboardId == leaderboardId)
         {
-            // On failure the list is emptied but the empty view is not refreshed.
+            // On failure the list is emptied and shows its empty view.
             Clear();
+            RefreshEmpty(0);
+            if (_space != null)
+            {
+                _space.gameObject.SetActive(false);
+            }
         }
     }
 }

@@ -47,6 +47,7 @@ public class WidgetToggleGroup : MonoBehaviour
     private void OnClick(WidgetButton button)
     {
         Toggle(button);        
+        RefreshSelectedToggle(true);
     }
 
     public void Toggle(WidgetButton button)

@@ -102,9 +102,9 @@ public class WidgetTournamentDetailsRanked : WidgetTournamentDetails
 
     protected override void OnLeaderboardRankedUpdateFailed(string leaderboardId)
     {
-        if (_nbEntriesTxt != null)
+        if (_nbEntriesTxt != null && leaderboardId == _leaderboardId)
         {
-            // A failure for any leaderboard hides the count, not only this entry's.
+            // Only a failure of this entry's leaderboard hides the count.
             _nbEntriesTxt.gameObject.SetActive(false);
         }
 

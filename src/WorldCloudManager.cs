@@ -87,8 +87,8 @@ public class WorldCloudManager : MonoBehaviour
 				yield return null;
 			}
 
-			// Snaps to opaque because the last lerp step may end below 1.
-			renderer.color = Color.white;
+			// Snaps to opaque because the last lerp step may end below 1, unless the renderer is gone.
+			if (renderer != null) renderer.color = Color.white;
 		}
 	}
 

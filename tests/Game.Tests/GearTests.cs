@@ -201,6 +201,8 @@ public class GearTests : GameTest
         Assert.False(Gear.TryEquip(rod2.UID));
         AutoSingleton<CheatsManager>.Instance.UnlockEverything.Toggle();
         Assert.True(Gear.TryEquip(rod2.UID));
+        Assert.True(Gear.TryEquip(rod2.UID));
+        Assert.Equal(1, Gear.GetUniqueGearCount("gearRod2"));
         AutoSingleton<CheatsManager>.Instance.UnlockEverything.Toggle();
         Assert.Equal(0, Gear.GetUniqueGearCount("gearRod1"));
     }
@@ -373,6 +375,7 @@ public class GearTests : GameTest
         Assert.Equal(1, shop.GetSpecialOfferProfile(offer.Config).PurchasedCount);
 
         Hashtable saved = shop.ToJsonData();
+        Assert.Equal(typeof(PlayerShopProfile).ToString(), saved["Type"]);
         Assert.Equal(new object[] { "noads" }, ((ArrayList)saved["_nonConsumablesPurchases"]).ToArray());
         Assert.Equal(new object[] { "productCustomize2", "productCustomize3" }, ((ArrayList)saved["_productIdsSeen"]).ToArray());
         StoreService.AllowPurchase("noads");

@@ -253,8 +253,9 @@ public class TimeTests : GameTest
             Assert.Single(frames, f => f.activeSelf);
             EngineLoop.Run(1);
         }
-        // Three frames of a thirtieth of a second each, then the next sprite, wrapping around.
-        Assert.Equal("01112220", shown);
+        // Each sprite, the first too, shows three frames of a thirtieth of a second after Start,
+        // then the next one.
+        Assert.Equal("00001112", shown);
     }
 
     [Fact]

@@ -135,6 +135,8 @@ public class TournamentTests : GameTest
         c.Repeat = 0;
         Assert.Null(c.GetScheduledEvent());
         AssertWindow(c, now, -30, -30, 30);
+        c.Duration = 0;
+        AssertWindow(c, now, 30, 30, 1440);
     }
 
     [Fact]
@@ -144,6 +146,7 @@ public class TournamentTests : GameTest
         TournamentConfig c = Databases.TournamentDB.GetTournamentConfig(Rookie);
         Assert.Equal(new[] { 1, 2, 2, 2, 3, 3, 3, 3 }, Enumerable.Range(1, 8).Select(p => c.GetTier(8, p).Tier));
         Assert.False(c.GetTier(8, 9).IsValid());
+        Assert.Equal(3, c.GetTier(9, 9).Tier);
         Assert.Equal(new[] { 2, 4, 8 }, new[] { c.GetTierMinPosition(8, c.Tiers[1]), c.GetTierMaxPosition(8, c.Tiers[1]), c.GetTierMaxPosition(8, c.Tiers[2]) });
 
         TournamentEntry entry = new TournamentEntry(c, TournamentType.ranked, null, c.GetPrice());
@@ -273,6 +276,12 @@ public class TournamentTests : GameTest
         ContentTournamentDetails screen = Open(ContentTournamentDetails.Create(t));
         GameObject claim = Child(screen, "_claimBtn");
         Assert.True(claim.activeSelf);
+        TournamentEntry unfetched = new TournamentEntry(t.Config, TournamentType.custom, t.Mode, t.Config.GetPrice()).CreateEmptyCopy();
+        t.AddCustomEntry(unfetched);
+        screen.Redeem();
+        LeaderboardsManager.Instance.RefreshRankedLeaderboard(unfetched.GetLeaderboardId(t), true);
+        EngineLoop.Run(2);
+        Assert.True(Usable(claim));
         screen.Redeem();
         Manager.ClaimTournamentReward(t);
         EngineLoop.Run(2);
