@@ -47,7 +47,6 @@ public class WidgetToggleGroup : MonoBehaviour
     private void OnClick(WidgetButton button)
     {
         Toggle(button);        
-        RefreshSelectedToggle(true);
     }
 
     public void Toggle(WidgetButton button)
@@ -63,9 +62,10 @@ public class WidgetToggleGroup : MonoBehaviour
                 // whatever _selected holds.
                 RefreshSelectedToggle(false);
             }
-            // Turn off this button
+            // Turn off this button and set its toggle icon on
             _selected = button;
             _selected.Button.interactable = false;                        
+            RefreshSelectedToggle(true);
         }
     }
 
@@ -90,7 +90,8 @@ public class WidgetToggleGroup : MonoBehaviour
             if (b.Id == id)
             {
                 Toggle(b);
-                // After Toggle, _selected is b, so this switches the new tab's toggle icon on.
+                // Toggle does nothing when b is already selected, so its toggle icon is switched on
+                // here too.
                 RefreshSelectedToggle(true);
             }
         }
