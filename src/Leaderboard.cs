@@ -1,21 +1,17 @@
-using UnityEngine;
-using System;
+using System.Collections.Generic;
 
 /// <summary>
-/// Serializable, so stored by number: normal 0, mass 1, length 2.
+/// A friends leaderboard: its entries in display order, best first.
 /// </summary>
-[System.Serializable]
-public enum LeaderboardEntryFormat
+public class Leaderboard
 {
-	normal,
-	mass,
-	length
-}
+    public Leaderboard(string leaderboardId, List<LeaderboardEntry> entries)
+    {
+        LeaderboardId = leaderboardId;
+        Entries = entries;
+    }
 
-public enum LeaderboardType
-{
-	ratedSFishCaught,
-	leaderbardTournamentMedals,
-	leaderbardRating,
-	progression
+    public string LeaderboardId { get; private set; }
+
+    public List<LeaderboardEntry> Entries { get; private set; }
 }
