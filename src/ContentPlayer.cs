@@ -144,8 +144,7 @@ public class ContentPlayer : ContentMenu
 			// Public data may carry no equipped gear. Default items are then added so the preview
 			// is not empty.
 			if (gearList.Count == 0) {
-				List<GearConfig> listGear = Databases.GearDB.GetDefaultGearItems ();
-				foreach (GearConfig defaultConfig in listGear) {
+				foreach (GearConfig defaultConfig in Databases.GearDB.GetDefaultGearItems ()) {
 					gearList.Add (GearFactory.CreateGear (defaultConfig.Id, int.MaxValue, "default" + defaultConfig.Type));
 				}	
 			}

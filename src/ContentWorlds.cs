@@ -55,7 +55,7 @@ public class ContentWorlds : ContentMenu {
             foreach (WorldConfig wc in _worlds) {
                 GameObject menu = wc.GetMenu();
                 if (menu != null) {
-                    GameObject entry = Instantiate(menu) as GameObject;
+                    GameObject entry = Instantiate(menu);
                     _pager.Add(entry.AddComponent<WidgetPagerEntry>());
                     entry.transform.localScale = Vector3.one;
 

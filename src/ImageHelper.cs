@@ -33,8 +33,7 @@ public class ImageHelper
 			
 			if (originalImg != null)
 			{
-				Image imageGO = (Image) Image.Instantiate(originalImg);
-				return imageGO.gameObject;
+				return Image.Instantiate(originalImg).gameObject;
 			}
 		}
 		else if (logWarning)

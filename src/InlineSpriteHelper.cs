@@ -89,7 +89,6 @@ public  class InlineSpriteHelper
 	
 	public static string GetTMProSprite(string name)
 	{
-		int id = GetId(name);
-		return StringUtil.GetTMProSprite(id);
+		return StringUtil.GetTMProSprite(GetId(name));
 	}
 }

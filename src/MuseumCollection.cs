@@ -68,8 +68,7 @@ public class MuseumCollection
 
     private bool IsCollectionComplete()
     {
-        FishBookConfig entry = this.FishbookConfig;
-        foreach (var fishID in entry.Fishes)
+        foreach (var fishID in this.FishbookConfig.Fishes)
         {
             if (this._fish.ContainsKey(fishID) == false)
             {

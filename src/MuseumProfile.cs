@@ -50,8 +50,7 @@ public class MuseumProfile
             Hashtable timerHash = JsonUtil.ExtractHashtable(data, "Timer", null, false);
             if (timerHash != null)
             {
-                Timer timer = Timer.FromJsonData(timerHash);
-                return new MuseumProfile(config, timer);
+                return new MuseumProfile(config, Timer.FromJsonData(timerHash));
             }
             else
             {

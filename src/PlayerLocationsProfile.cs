@@ -19,8 +19,7 @@ public class PlayerLocationsProfile : Profile {
 			if(locationId != null) {
 				Hashtable locationData = data[locationId] as Hashtable;
 				if(locationData != null) {
-					LocationProfile profile = LocationProfile.FromJsonData(locationData);
-					_locations[locationId] = profile;
+					_locations[locationId] = LocationProfile.FromJsonData(locationData);
 				}
 			}
 		}

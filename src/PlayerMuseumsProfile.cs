@@ -111,8 +111,7 @@ public class PlayerMuseumsProfile : Profile {
     
     private void MaybeCreateMuseum(WorldConfig world) {
 		if(world.HasFishbook && !_museums.ContainsKey(world.Id)) {
-			MuseumProfile museum = new MuseumProfile(world);
-			_museums[world.Id] = museum;
+			_museums[world.Id] = new MuseumProfile(world);
 		}
 	}
     

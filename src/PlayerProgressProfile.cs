@@ -146,8 +146,7 @@ public class PlayerProgressProfile : Profile {
 	}
 
 	public IEnumerable<LocationConfig> GetUnlockedLocations() {
-		List<LocationConfig> locations = GetLocations();
-		return locations.FindAll(l => _unlockedLocations.Contains(l.Id));
+		return GetLocations().FindAll(l => _unlockedLocations.Contains(l.Id));
 	}
 
 	/// <summary>

@@ -460,8 +460,7 @@ public class PlayerStatsProfile : Profile
         }
         else
         {
-            var config = m.Config;
-            RecordWorldStat( config.Location.WorldId, StatsType.gameplayMissionCompleted, 1 );
+            RecordWorldStat( m.Config.Location.WorldId, StatsType.gameplayMissionCompleted, 1 );
             RecordGeneralStat( StatsType.gameplayMissionCompleted, 1 );
         }
     }

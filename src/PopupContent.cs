@@ -21,7 +21,7 @@ public abstract class PopupContent : MonoBehaviour
         T content = go.GetComponent<T>();
 
         Popup popup = frame.GetComponent<Popup>();
-        ((PopupContent)content).Popup = popup;
+        content.Popup = popup;
         popup.SetTitle(title);
         popup.SetContent(content);
         return content;

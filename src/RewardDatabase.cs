@@ -31,8 +31,7 @@ public class RewardDatabase : IDatabase
         var type = EnumUtil.Parse<RewardType>(db.GetString(i, "Type"), RewardType.invalid);
         var data = db.GetString(i, "Data");
 
-        var rewardConfig = new RewardConfig(id, type, data);
-        _rewardDatabase[id] = rewardConfig;
+        _rewardDatabase[id] = new RewardConfig(id, type, data);
       }
     }
 

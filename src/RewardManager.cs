@@ -185,14 +185,12 @@ public class RewardManager : AutoSingleton<RewardManager>
   {
     if (AutoSingleton<CheatsManager>.Instance.FastProgress.Enabled)
     {
-      var value = inv.Amount;
-      inv = new Inventory(inv.LootId, value * 10);
+      inv = new Inventory(inv.LootId, inv.Amount * 10);
     }
 
     if (Player.Current.Loot.HasCoinDoubler())
     {
-      var value = inv.Amount;
-      inv = new Inventory(inv.LootId, value * 2);
+      inv = new Inventory(inv.LootId, inv.Amount * 2);
     }
 
     var reward = new LootReward(inv, string.Empty, e);
@@ -340,11 +338,9 @@ public class RewardManager : AutoSingleton<RewardManager>
   private void ShowPopupRewardsWithNoLoot(List<IReward> rewards, string title, PopupPriority priority = PopupPriority.normal)
   {
     // Drops every LootReward, including lootboxes, before the usual lootbox filter.
-    var popupRewards = new List<IReward>(
-                           rewards.FindAll(
-                               (IReward r) =>
-                               { return !(r is LootReward); }
-                           )
+    var popupRewards = rewards.FindAll(
+                           (IReward r) =>
+                           { return !(r is LootReward); }
                        );
 
     if (popupRewards.Count > 0)

@@ -47,8 +47,7 @@ public class TableReward : Reward
     var reward = _table.Pick();
     if (reward != null)
     {
-      var pick = reward.Redeem();
-      rewards.AddRange(pick);
+      rewards.AddRange(reward.Redeem());
     }
 
     return rewards;

@@ -93,10 +93,9 @@ public class TimeOfDayManager : MonoBehaviour
 
     private void UpdateTimeOfDay(DateTime currentTime)
     {
-		TimeOfDay currentTOD = _currentTimeOfDay;
         TimeOfDay newTOD = GlobalTimeManager.GetTimeOfDayFromTime(currentTime);
 
-        if (newTOD != currentTOD)
+        if (newTOD != _currentTimeOfDay)
         {            
             _currentTimeOfDay = newTOD;
 			IsNewTimeOfDay = true;

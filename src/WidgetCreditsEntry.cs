@@ -37,8 +37,7 @@ public class WidgetCreditsEntry : MonoBehaviour
 
     private string GetConfigText(CreditsConfig config)
     {
-        Language curLangage = LocalizationManager.Language;
         // Every language other than English gets the French string.
-        return curLangage == Language.english ? config.EnglishString : config.FrenchString;
+        return LocalizationManager.Language == Language.english ? config.EnglishString : config.FrenchString;
     }
 }

@@ -17,7 +17,7 @@ public class WidgetExplosion : MonoBehaviour
         {
             for (int i = 0; i < _amount; i++)
             {
-                GameObject fx = Instantiate(_item, transform.position, Quaternion.identity) as GameObject;
+                GameObject fx = Instantiate(_item, transform.position, Quaternion.identity);
                 fx.transform.SetParent(transform.root);
                 // Reparenting keeps world scale, so local scale is reset to one.
                 fx.transform.localScale = Vector3.one;

@@ -60,9 +60,9 @@ public class WidgetGameNotification : MonoBehaviour
                 if (iconRect != null)
                 {
                     // Stretches the icon to fill the image area with no margins.
-                    iconRect.anchorMin = Vector3.zero;
+                    iconRect.anchorMin = Vector2.zero;
                     iconRect.anchorMax = Vector2.one;
-                    iconRect.offsetMin = Vector3.zero;
+                    iconRect.offsetMin = Vector2.zero;
                     iconRect.offsetMax = Vector2.zero;
                 }
 

@@ -98,12 +98,10 @@ public class WidgetLeaderboardTournamentEntry : WidgetLeaderboardRankedEntry
 
 
         // hunt specific
-        var mh = _tournamentEntry.Mode as ModeHunt;
-        if (mh != null)
+        if (_tournamentEntry.Mode is ModeHunt)
         {
             // A hunt targets a single fish, so the adjusted score is that fish's rating.
-            float v = GetAdjustedScore(score);
-            UpdateRating(v);
+            UpdateRating(GetAdjustedScore(score));
         }
     }
 }

@@ -23,7 +23,7 @@ public class TournamentTests : GameTest
     static string Board(Tournament t) => t.GetRankedEntry().GetLeaderboardId(t);
     static string Rid() => BackendManager.Instance.Credentials.Rid;
     static string Device() => PlayerPrefs.GetString("BackendDeviceId");
-    static long Posted(Tournament t) => ValnevexServer.GetRankedScores(Rid(), Board(t), true, 10, 5, out long n).Single(s => s.Rid == Rid()).Score;
+    static long Posted(Tournament t) => ValnevexServer.GetRankedScores(Rid(), Board(t), true, 10, 5, out _).Single(s => s.Rid == Rid()).Score;
     static ServerAccount Rival(Tournament t, string phone, long score, string lang = "english")
     {
         var r = ValnevexServer.Login(phone, lang); ValnevexServer.PostScore(r.Rid, Board(t), score, true); return r;
