@@ -81,17 +81,17 @@ public class ContentWorlds : ContentMenu {
 
     // - Methods -
 
-    public void SetWorld(string worldSelectdId, bool moveTo) {
+    public void SetWorld(string worldId, bool moveTo) {
         // Unknown ids give -1 and only log a warning.
-        int pageIndex = _worlds.FindIndex((w) => { return w.Id == worldSelectdId; });
+        int pageIndex = _worlds.FindIndex((w) => { return w.Id == worldId; });
         if (pageIndex >= 0 && pageIndex < _worlds.Count) {
             // Jump to selected page
             _pager.SetCurrentPage(pageIndex, moveTo);
 
             // Store selection
-            _worldSelected = worldSelectdId;
+            _worldSelected = worldId;
         } else {
-            Debug.LogWarning(string.Format("Unable to set content world index : {0})", worldSelectdId));
+            Debug.LogWarning(string.Format("Unable to set content world index : {0})", worldId));
         }
     }
     

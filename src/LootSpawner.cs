@@ -42,15 +42,15 @@ public class LootSpawner : MonoBehaviour {
                 for(int i = 0; i < spawnCount; ++i) {
                     // Create simple canvas for MovingBodies
                     if (canvas == null) canvas = MenuCanvas.Create(PopupManager.Instance.GetDepth() + 1);
-                    LootItemVisual ic = LootItemVisual.Create(_lootId);
+                    LootItemVisual itemVisual = LootItemVisual.Create(_lootId);
                     // Parenting to the canvas is deferred a frame, so the item stays hidden until
                     // then.
-                    ic.gameObject.SetActive(false);    // Hide until parent canvas ready
-                    canvas.SetAsParent(ic.transform);
+                    itemVisual.gameObject.SetActive(false);    // Hide until parent canvas ready
+                    canvas.SetAsParent(itemVisual.transform);
 
                     // The spawner's position is captured when the coroutine first runs, one frame
                     // later.
-                    ProxyCoroutine.Go(() => { return ShowLootCR(canvas, ic, transform.position); });
+                    ProxyCoroutine.Go(() => { return ShowLootCR(canvas, itemVisual, transform.position); });
                 }
             } else {
                 Debug.LogWarning("Unable to spawn loot : " + _lootId);

@@ -80,10 +80,10 @@ public class MenuCanvas : MonoBehaviour {
     void ApplySortingOrder() {
         // Includes inactive renderers so hidden children get the order too.
         Renderer[] renderers = GetComponentsInChildren<Renderer>(true);
-        foreach(Renderer R in renderers) {
+        foreach(Renderer childRenderer in renderers) {
             // Non-UI renderers such as particles are given the canvas order so they draw in the
             // same layer.
-            R.sortingOrder = Canvas.sortingOrder;
+            childRenderer.sortingOrder = Canvas.sortingOrder;
         }
     }
 

@@ -49,9 +49,9 @@ public class PlayerFishBookProfile : Profile
 		}
 	}
 
-	private void ExtractFishDictionary(Dictionary<string, FishProfile> dict, Hashtable data, string id)
+	private void ExtractFishDictionary(Dictionary<string, FishProfile> dict, Hashtable data, string key)
 	{
-		var array = JsonUtil.ExtractArrayList(data, id);
+		var array = JsonUtil.ExtractArrayList(data, key);
 		if(array != null)
 		{
 			foreach(var o in array)
@@ -107,14 +107,14 @@ public class PlayerFishBookProfile : Profile
 		return data;
 	}
 
-	private void SaveFishDictionary(Dictionary<string, FishProfile> dict, Hashtable data, string id)
+	private void SaveFishDictionary(Dictionary<string, FishProfile> dict, Hashtable data, string key)
 	{
 		var array = new ArrayList();
 		foreach(var fp in dict.Values)
 		{
 			array.Add(fp.ToJsonData());
 		}
-		data[id] = array;
+		data[key] = array;
 	}
 
 	private void OnMessage(Message msg)

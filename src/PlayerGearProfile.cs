@@ -84,9 +84,9 @@ public class PlayerGearProfile : Profile {
 		// Every bait other than the basic one gets a zero-charge entry whose UID is its config id.
 		// ToJsonData skips zero-charge bait, so these entries are rebuilt on each Init instead of
 		// being saved.
-		foreach(GearConfig gear in Databases.GearDB.GetGearConfigs()) {
-			if(gear.Type == GearType.bait && gear.Id != "gearBaitWorld0Basic" && GetUniqueGearCount(gear.Id) == 0) {
-				Add(GearFactory.CreateGear(gear.Id, 0, gear.Id), null);
+		foreach(GearConfig gearConfig in Databases.GearDB.GetGearConfigs()) {
+			if(gearConfig.Type == GearType.bait && gearConfig.Id != "gearBaitWorld0Basic" && GetUniqueGearCount(gearConfig.Id) == 0) {
+				Add(GearFactory.CreateGear(gearConfig.Id, 0, gearConfig.Id), null);
 			}
 		}
 
@@ -446,15 +446,15 @@ public class PlayerGearProfile : Profile {
 	}
 
 	public List<GearType> GetNewUpgradableGearTypes() {
-		var getNewUpgradables = new List<GearType>();
+		var newUpgradables = new List<GearType>();
 		
 		foreach(GearType type in _equipped.Keys) {
 			if(type.IsUpgradable() && Player.Current.Gear.CanAffordGearUpgrade(type) && !_lastUpgradables.Contains(type)) {
-				getNewUpgradables.Add(type);
+				newUpgradables.Add(type);
 			}
 		}
 		
-		return getNewUpgradables;
+		return newUpgradables;
 	}
 
 	public bool HasNewUpgradesAvailable() {

@@ -121,13 +121,13 @@ public class PlayerMuseumsProfile : Profile {
     
     private void OnFishBookFishUpdated(FishProfile newProfile, FishProfile oldProfile) {
 		// The fish's world id is used as the museum key.
-		string locationId = newProfile.Config.WorldId;
+		string worldId = newProfile.Config.WorldId;
 		
 		// Earn museum if world is museum type
-		MaybeCreateMuseum(Databases.WorldDB.GetWorldConfig(locationId));
+		MaybeCreateMuseum(Databases.WorldDB.GetWorldConfig(worldId));
 		
-		if(_museums.ContainsKey(locationId)) {
-			_museums[locationId].RefreshState();
+		if(_museums.ContainsKey(worldId)) {
+			_museums[worldId].RefreshState();
 		}
     }
 

@@ -48,11 +48,11 @@ public class PlayerShopProfile : Profile
                 if( soData != null )
                 {
                     SpecialOfferProfile sop = new SpecialOfferProfile( soData );
-                    // Invalid offer profiles are dropped on load; a duplicate SpeciaOfferId in the
+                    // Invalid offer profiles are dropped on load; a duplicate SpecialOfferId in the
                     // saved list would make Add throw and abort loading.
                     if( sop.IsValid() )
                     {
-                        _specialOfferProfiles.Add( sop.SpeciaOfferId, sop );
+                        _specialOfferProfiles.Add( sop.SpecialOfferId, sop );
                     }
                 }
             }

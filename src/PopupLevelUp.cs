@@ -13,8 +13,8 @@ public class PopupLevelUp : PopupRewardCustom {
 
 	public static Popup Create(StarType starType, List<IReward> rewards, int lvl) {
 		// Loaded from Resources by class name, so the prefab must share the type's name.
-		GameObject prefab = GameObject.Instantiate(Resources.Load(typeof(PopupLevelUp).ToString())) as GameObject;
-		return prefab.GetComponent<PopupLevelUp>().Setup(starType, rewards, lvl);
+		GameObject go = GameObject.Instantiate(Resources.Load(typeof(PopupLevelUp).ToString())) as GameObject;
+		return go.GetComponent<PopupLevelUp>().Setup(starType, rewards, lvl);
 	}
 
 	private Popup Setup(StarType starType, List<IReward> rewards, int lvl) {

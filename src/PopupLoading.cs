@@ -6,8 +6,8 @@ using UnityEngine;
 public class PopupLoading : Popup {
 
 	public static Popup Create() {
-		GameObject prefab = GameObject.Instantiate(Resources.Load(typeof(PopupLoading).ToString())) as GameObject;
-		return prefab.GetComponent<PopupLoading>().Setup();
+		GameObject go = GameObject.Instantiate(Resources.Load(typeof(PopupLoading).ToString())) as GameObject;
+		return go.GetComponent<PopupLoading>().Setup();
 	}
 
 	private Popup Setup() {

@@ -6,8 +6,8 @@ public class PopupLocationUnlocked : PopupUnlocked {
 
 	public static Popup Create(LocationConfig lc) {
 		// The prefab must be named after this type in Resources.
-		GameObject prefab = GameObject.Instantiate(Resources.Load(typeof(PopupLocationUnlocked).ToString())) as GameObject;
-		return prefab.GetComponent<PopupLocationUnlocked>().Setup(lc);
+		GameObject go = GameObject.Instantiate(Resources.Load(typeof(PopupLocationUnlocked).ToString())) as GameObject;
+		return go.GetComponent<PopupLocationUnlocked>().Setup(lc);
 	}
 
 	protected Popup Setup(LocationConfig lc) {

@@ -153,9 +153,9 @@ public static class RewardFactory
     {
       var innerRewardList = new List<IReward>();
 
-      foreach (var i in arrayList)
+      foreach (var entry in arrayList)
       {
-        var rewardId = i as string;
+        var rewardId = entry as string;
         // Non-string entries and unknown ids are skipped, so the list can come out empty but never
         // null.
         if (!string.IsNullOrEmpty(rewardId))
@@ -186,9 +186,9 @@ public static class RewardFactory
     {
       var weightedIds = new Dictionary<string, int>();
 
-      foreach (var i in arrayList)
+      foreach (var entry in arrayList)
       {
-        var row = i as Hashtable;
+        var row = entry as Hashtable;
         if (row != null)
         {
           var rewardId = JsonUtil.ExtractString(row, "Id");

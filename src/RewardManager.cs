@@ -256,12 +256,12 @@ public class RewardManager : AutoSingleton<RewardManager>
     // raised once per reward, even when it yields nothing.
     foreach (var reward in rewards)
     {
-      var claimedReward = reward.Redeem();
-      if (claimedReward.Count > 0)
+      var claimedRewards = reward.Redeem();
+      if (claimedRewards.Count > 0)
       {
-        ShowPopupRewards(claimedReward, "txt_popupRewardTournament", PopupPriority.normal);
+        ShowPopupRewards(claimedRewards, "txt_popupRewardTournament", PopupPriority.normal);
       }
-      GameEvents.OnTournamentRedeemed(tournament, claimedReward);
+      GameEvents.OnTournamentRedeemed(tournament, claimedRewards);
     }
   }
 

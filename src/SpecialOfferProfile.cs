@@ -9,7 +9,7 @@ public class SpecialOfferProfile {
 	private DateTime _lastImpressionEndTime;
 
 	public SpecialOfferProfile(string specialOfferId) {
-		SpeciaOfferId = specialOfferId;
+		SpecialOfferId = specialOfferId;
 		_lastImpressionEndTime = DateTime.MinValue;
 	}
 
@@ -22,7 +22,7 @@ public class SpecialOfferProfile {
 		}
 	}
 
-	public string SpeciaOfferId { get; private set; }
+	public string SpecialOfferId { get; private set; }
 
 	public int ImpressionsCount { get; set; }
 
@@ -33,12 +33,12 @@ public class SpecialOfferProfile {
 	}
 
 	public bool IsValid() {
-		return !string.IsNullOrEmpty(SpeciaOfferId);
+		return !string.IsNullOrEmpty(SpecialOfferId);
 	}
 
 	public Hashtable ToJson() {
 		Hashtable data = new Hashtable();
-		data["Id"] = SpeciaOfferId;
+		data["Id"] = SpecialOfferId;
 		data["Impressions"] = ImpressionsCount;
 		data["Purchased"] = PurchasedCount;
 		data["LastImpressionEnd"] = _lastImpressionEndTime.Ticks;

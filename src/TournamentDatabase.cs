@@ -50,23 +50,23 @@ public class TournamentDatabase : IDatabase
                     float total = 0;
                     // Up to five tier columns, read in order; the first zero or missing portion
                     // ends the list.
-                    for (int rangeIndex = 1; rangeIndex <= 5; rangeIndex++)
+                    for (int tier = 1; tier <= 5; tier++)
                     {
-                        float range = csv.TryGetFloat(i, "Tier" + rangeIndex, 0);
-                        total += range;
+                        float portion = csv.TryGetFloat(i, "Tier" + tier, 0);
+                        total += portion;
                         // Overflow is only logged; tiers past 100% are still added.
                         if (total > 1)
                         {
                             Debug.LogWarning(string.Format("Tournament tier portions is highed than 100% : {0}", config.Id));
 
                         }
-                        if (range == 0)
+                        if (portion == 0)
                         {
                             break;
                         }
                         // A tier becomes last once the running total reaches 100%, so a table
                         // summing under 1 has no last tier.
-                        config.Tiers.Add(new TournamentTier(rangeIndex, range, total >= 1));
+                        config.Tiers.Add(new TournamentTier(tier, portion, total >= 1));
                     }
 
                     _tournamentDatabase[id] = config;

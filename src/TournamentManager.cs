@@ -33,10 +33,10 @@ public class TournamentManager : AutoSingleton<TournamentManager>
             {
                 foreach(TournamentEntry entry in tPast.Entries)
                 {
-                    string entryId = entry.GetLeaderboardId(tPast);
+                    string leaderboardId = entry.GetLeaderboardId(tPast);
                     // Unclaimed past tournaments still need final scores to work out their
                     // rewards.
-                    AutoSingleton<SocialManager>.Instance.Leaderboards.UpdateScores(entryId, tPast.Mode.BiggerIsBetter);
+                    AutoSingleton<SocialManager>.Instance.Leaderboards.UpdateScores(leaderboardId, tPast.Mode.BiggerIsBetter);
                 }                
             }
         }
@@ -220,7 +220,7 @@ public class TournamentManager : AutoSingleton<TournamentManager>
         Timer timer = t.ScheduledEvent.GetTimer();
         if (timer != null)
         {
-            AutoSingleton<TimerManager>.Instance.RegisterTimer(timer, time => OnTournamentExpiration(t, time));
+            AutoSingleton<TimerManager>.Instance.RegisterTimer(timer, expiredTimer => OnTournamentExpiration(t, expiredTimer));
             _timers.Add(timer);
         }
     }
@@ -230,9 +230,9 @@ public class TournamentManager : AutoSingleton<TournamentManager>
         // On shutdown the timer manager may already be destroyed.
         if(AutoSingleton<TimerManager>.IsCreated())
         {
-            foreach (Timer t in _timers)
+            foreach (Timer timer in _timers)
             {
-                AutoSingleton<TimerManager>.Instance.UnregisterTimer(t);
+                AutoSingleton<TimerManager>.Instance.UnregisterTimer(timer);
             }
         }       
         _timers.Clear();
@@ -378,19 +378,19 @@ public class TournamentManager : AutoSingleton<TournamentManager>
             TournamentEntry e = t.CreateCustom();
             if (e != null)
             {
-                FriendTournamentContextData adata;
-                adata.ValnevexId = BackendCredentialsManager.CurrentCredentials.Rid;
-                adata.DisplayName = AutoSingleton<BackendManager>.Instance.Credentials.GetUsername();
-                adata.TournamentId = t.Config.Id;
-                adata.ScheduleEvent = t.ScheduledEvent;
-                adata.Entry = e.CreateEmptyCopy();
+                FriendTournamentContextData context;
+                context.ValnevexId = BackendCredentialsManager.CurrentCredentials.Rid;
+                context.DisplayName = AutoSingleton<BackendManager>.Instance.Credentials.GetUsername();
+                context.TournamentId = t.Config.Id;
+                context.ScheduleEvent = t.ScheduledEvent;
+                context.Entry = e.CreateEmptyCopy();
                 // Friends see the creator's name on the entry they receive.
-                adata.Entry.CustomName = adata.DisplayName;
+                context.Entry.CustomName = context.DisplayName;
 
                 List<string> friendsIds = new List<string>();
                 AutoSingleton<SocialManager>.Instance.Friends.GetFriends().ForEach(f => friendsIds.Add(f.ValnevexId));
 
-                BackendNotificationsApiClient.PushMessage(new PushNotificationQuery(BackendMessageType.friendTournament, friendsIds, adata.ToJsonData()), () => { }, (string error) => { });                
+                BackendNotificationsApiClient.PushMessage(new PushNotificationQuery(BackendMessageType.friendTournament, friendsIds, context.ToJsonData()), () => { }, (string error) => { });                
             }
         };
         PurchaseHelper.TryExpense(t.Config.GetPrice(), confirm, onFailure, new EventContextExpenseTournamentEntry(t.Config));

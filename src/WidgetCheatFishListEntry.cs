@@ -15,8 +15,8 @@ public class WidgetCheatFishListEntry : WidgetFishListEntry
     /// </summary>
     public static WidgetCheatFishListEntry Create(FishConfig config)
     {
-        GameObject prefab = Instantiate(Resources.Load(typeof(WidgetCheatFishListEntry).ToString())) as GameObject;
-        return prefab.GetComponent<WidgetCheatFishListEntry>().Setup(config);
+        GameObject go = Instantiate(Resources.Load(typeof(WidgetCheatFishListEntry).ToString())) as GameObject;
+        return go.GetComponent<WidgetCheatFishListEntry>().Setup(config);
     }
 
     public WidgetCheatFishListEntry Setup(FishConfig fish)

@@ -77,8 +77,8 @@ public class WidgetCloudIdentity : MonoBehaviour
 
     public static WidgetCloudIdentity Create(ProfileIdentity profile, LocalizedText title, bool conflict)
     {
-        GameObject prefab = Instantiate(Resources.Load(typeof(WidgetCloudIdentity).ToString())) as GameObject;
-        return prefab.GetComponent<WidgetCloudIdentity>().Setup(profile, title, conflict);
+        GameObject go = Instantiate(Resources.Load(typeof(WidgetCloudIdentity).ToString())) as GameObject;
+        return go.GetComponent<WidgetCloudIdentity>().Setup(profile, title, conflict);
     }
 
     private WidgetCloudIdentity Setup(ProfileIdentity profile, LocalizedText title, bool conflict)

@@ -13,8 +13,8 @@ public class WidgetCreditsEntry : MonoBehaviour
 
     public static WidgetCreditsEntry Create(CreditsConfig config)
     {
-        GameObject prefab = Instantiate(Resources.Load(typeof(WidgetCreditsEntry).ToString())) as GameObject;
-        return prefab.GetComponent<WidgetCreditsEntry>().Setup(config);
+        GameObject go = Instantiate(Resources.Load(typeof(WidgetCreditsEntry).ToString())) as GameObject;
+        return go.GetComponent<WidgetCreditsEntry>().Setup(config);
     }
 
     private WidgetCreditsEntry Setup(CreditsConfig config)

@@ -58,8 +58,8 @@ public class WidgetCustomizeShopItem : MonoBehaviour
 
     public static WidgetCustomizeShopItem Create(ProductConfig product)
     {
-        GameObject prefab = Instantiate(Resources.Load(typeof(WidgetCustomizeShopItem).ToString())) as GameObject;
-        return prefab.GetComponent<WidgetCustomizeShopItem>().Setup(product);
+        GameObject go = Instantiate(Resources.Load(typeof(WidgetCustomizeShopItem).ToString())) as GameObject;
+        return go.GetComponent<WidgetCustomizeShopItem>().Setup(product);
     }
 
     public WidgetCustomizeShopItem Setup(ProductConfig product)
@@ -92,8 +92,8 @@ public class WidgetCustomizeShopItem : MonoBehaviour
             if (LootDatabase.IsLootBox(lootReward.Inventory.LootId))
             {
                 // The odds table id is the loot box reward id with "Table" appended.
-                var rewardTable = LootDatabase.GetLootBoxRewardId(lootReward.Inventory.LootId) + "Table";
-                var table = RewardFactory.Create(rewardTable, null) as TableReward;
+                var tableRewardId = LootDatabase.GetLootBoxRewardId(lootReward.Inventory.LootId) + "Table";
+                var table = RewardFactory.Create(tableRewardId, null) as TableReward;
                 // Without a table, all five rarity rows are hidden.
                 if (table != null)
                 {

@@ -41,14 +41,14 @@ public class WidgetFish : MonoBehaviour
     }
     public static WidgetFish Create(FishConfig config, bool isBounty = false)
     {
-        GameObject prefab = Instantiate(Resources.Load(typeof(WidgetFish).ToString())) as GameObject;
-        return prefab.GetComponent<WidgetFish>().Setup(config, isBounty);
+        GameObject go = Instantiate(Resources.Load(typeof(WidgetFish).ToString())) as GameObject;
+        return go.GetComponent<WidgetFish>().Setup(config, isBounty);
     }
 
     public static WidgetFish Create(FishProfile fp)
     {
-        GameObject prefab = Instantiate(Resources.Load(typeof(WidgetFish).ToString())) as GameObject;
-        return prefab.GetComponent<WidgetFish>().Setup(fp);
+        GameObject go = Instantiate(Resources.Load(typeof(WidgetFish).ToString())) as GameObject;
+        return go.GetComponent<WidgetFish>().Setup(fp);
     }
 
     /// <summary>

@@ -22,14 +22,14 @@ public class WidgetFishListEntry : MonoBehaviour
 
     public static WidgetFishListEntry Create(FishProfile profile)
     {
-        GameObject prefab = Instantiate(Resources.Load(typeof(WidgetFishListEntry).ToString())) as GameObject;
-        return prefab.GetComponent<WidgetFishListEntry>().Setup(profile);
+        GameObject go = Instantiate(Resources.Load(typeof(WidgetFishListEntry).ToString())) as GameObject;
+        return go.GetComponent<WidgetFishListEntry>().Setup(profile);
     }
 
     public static WidgetFishListEntry Create(FishConfig config)
     {
-        GameObject prefab = Instantiate(Resources.Load(typeof(WidgetFishListEntry).ToString())) as GameObject;
-        return prefab.GetComponent<WidgetFishListEntry>().Setup(config);
+        GameObject go = Instantiate(Resources.Load(typeof(WidgetFishListEntry).ToString())) as GameObject;
+        return go.GetComponent<WidgetFishListEntry>().Setup(config);
     }
 
     public WidgetFishListEntry Setup(FishProfile profile)

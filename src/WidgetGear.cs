@@ -26,8 +26,8 @@ public class WidgetGear : MonoBehaviour
 
     public static WidgetGear Create(Gear gear)
     {
-        GameObject prefab = Instantiate(Resources.Load(typeof(WidgetGear).ToString())) as GameObject;
-        WidgetGear widget = prefab.GetComponent<WidgetGear>();
+        GameObject go = Instantiate(Resources.Load(typeof(WidgetGear).ToString())) as GameObject;
+        WidgetGear widget = go.GetComponent<WidgetGear>();
         widget.Setup(gear);
         return widget;
     }

@@ -72,18 +72,18 @@ public abstract class WidgetLeaderboard : MonoBehaviour
         _widgets.Add(widget);
     }
 
-    protected void CenterToWidget(RectTransform transform)
+    protected void CenterToWidget(RectTransform target)
     {
         // Coroutines cannot start on an inactive object, so centering is skipped when hidden.
         if (isActiveAndEnabled)
         {
             // Only the latest centering request runs.
             StopAllCoroutines();
-            StartCoroutine(CenterToWidgetCR(transform));
+            StartCoroutine(CenterToWidgetCR(target));
         }
     }
 
-    private IEnumerator CenterToWidgetCR(RectTransform transform)
+    private IEnumerator CenterToWidgetCR(RectTransform target)
     {
         // wait for layouts to update
         yield return null;
@@ -98,7 +98,7 @@ public abstract class WidgetLeaderboard : MonoBehaviour
 
         // Distance of the entry's centre from the top of the content, assuming a top anchor with
         // downward positions.
-        float absPosition = Mathf.Abs(transform.anchoredPosition.y) - transform.rect.height / 2f;
+        float absPosition = Mathf.Abs(target.anchoredPosition.y) - target.rect.height / 2f;
         // Maps that centre to 0..1 over the scrollable range, so the entry sits mid-viewport.
         // Example: content 1000, viewport 400, centre 500 gives (500-200)/600 = 0.5. If content
         // and viewport heights are equal the divisor is 0.

@@ -40,7 +40,7 @@ public class WidgetLeaderboardRanked : WidgetLeaderboard
     private void OnEnable()
     {        
         // Rebuilds from cached data whenever shown again.
-        RefreshTournament();
+        RefreshLeaderboard();
     }
 
     public override WidgetLeaderboard Setup(string leaderboardId, bool biggerIsBetter)
@@ -48,7 +48,7 @@ public class WidgetLeaderboardRanked : WidgetLeaderboard
         _leaderboardId = leaderboardId;
         _biggerIsBetter = biggerIsBetter;
 
-        RefreshTournament();
+        RefreshLeaderboard();
 
         return this;
     }
@@ -63,7 +63,7 @@ public class WidgetLeaderboardRanked : WidgetLeaderboard
         return WidgetLeaderboardRankedEntry.Create(entry, _leaderboardId);
     }
 
-    private void RefreshTournament()
+    private void RefreshLeaderboard()
     {
         if (!string.IsNullOrEmpty(_leaderboardId))
         {            

@@ -21,8 +21,8 @@ public class WidgetMission : MonoBehaviour
 
     public static WidgetMission Create(Mission mission)
     {
-        GameObject prefab = Instantiate(Resources.Load(typeof(WidgetMission).ToString())) as GameObject;
-        return prefab.GetComponent<WidgetMission>().Setup(mission);
+        GameObject go = Instantiate(Resources.Load(typeof(WidgetMission).ToString())) as GameObject;
+        return go.GetComponent<WidgetMission>().Setup(mission);
     }
 
     private WidgetMission Setup(Mission mission)

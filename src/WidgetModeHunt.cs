@@ -19,8 +19,8 @@ public class WidgetModeHunt : MonoBehaviour
 
     public static WidgetModeHunt Create(ModeHunt mode)
     {
-        GameObject prefab = Instantiate(Resources.Load(typeof(WidgetModeHunt).ToString())) as GameObject;
-        return prefab.GetComponent<WidgetModeHunt>().Setup(mode);
+        GameObject go = Instantiate(Resources.Load(typeof(WidgetModeHunt).ToString())) as GameObject;
+        return go.GetComponent<WidgetModeHunt>().Setup(mode);
     }
 
     private WidgetModeHunt Setup(ModeHunt mode)

@@ -15,8 +15,8 @@ public class WidgetMuseumEntry : MonoBehaviour
 
     public static WidgetMuseumEntry Create(MuseumProfile profile)
     {
-        GameObject prefab = Instantiate(Resources.Load(typeof(WidgetMuseumEntry).ToString())) as GameObject;
-        return prefab.GetComponent<WidgetMuseumEntry>().Setup(profile);
+        GameObject go = Instantiate(Resources.Load(typeof(WidgetMuseumEntry).ToString())) as GameObject;
+        return go.GetComponent<WidgetMuseumEntry>().Setup(profile);
     }
 
     private WidgetMuseumEntry Setup(MuseumProfile profile)

@@ -21,8 +21,8 @@ public class WidgetNews : MonoBehaviour
 
     public static WidgetNews Create(INews news)
     {
-        GameObject prefab = Instantiate(Resources.Load(typeof(WidgetNews).ToString())) as GameObject;
-        return prefab.GetComponent<WidgetNews>().Setup(news);
+        GameObject go = Instantiate(Resources.Load(typeof(WidgetNews).ToString())) as GameObject;
+        return go.GetComponent<WidgetNews>().Setup(news);
     }
 
     private WidgetNews Setup(INews news)

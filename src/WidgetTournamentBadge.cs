@@ -45,7 +45,7 @@ public class WidgetTournamentBadge : WidgetBadge
         }
     }
 
-    private void OnTournamentClaimed(Tournament t, List<IReward> tournaments)
+    private void OnTournamentClaimed(Tournament t, List<IReward> rewards)
     {
         if (t == _tournament)
         {

@@ -248,11 +248,11 @@ public class TournamentTests : GameTest
     public void AnEndedTournamentExpiresAndItsClaimPaysTheTierOnce()
     {
         Boot();
-        Tournament e = Window(Rookie, -7, 3);
-        Saves.AddCurrentTournament(e);
-        Enter(e);
-        for (int i = 0; i < 3; i++) Rival(e, "rival" + i, 1000 + i);
-        Catch(Hunted(e), 0.5f);
+        Tournament ended = Window(Rookie, -7, 3);
+        Saves.AddCurrentTournament(ended);
+        Enter(ended);
+        for (int i = 0; i < 3; i++) Rival(ended, "rival" + i, 1000 + i);
+        Catch(Hunted(ended), 0.5f);
 
         Launch(Device(), Saved());
         List<Tournament> expired = null;
