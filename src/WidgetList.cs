@@ -21,8 +21,8 @@ public class WidgetList : MonoBehaviour
 
 		RectTransform rect = GetComponent<RectTransform>();
 		// Stretch to fill the parent with zero offsets.
-		rect.anchorMin = new Vector2(0,0);
-		rect.anchorMax = new Vector2(1,1);
+		rect.anchorMin = Vector2.zero;
+		rect.anchorMax = Vector2.one;
 		rect.offsetMin = Vector2.zero;
 		rect.offsetMax = Vector2.zero;
 	}

@@ -7,7 +7,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Issue 5: the fish book, its rewards, the museums and the fish details.
+// The fish book, its rewards, the museums and the fish details.
 public class FishBookTests : GameTest
 {
     private static FishConfig Fish(string id) => Databases.FishDB.GetFishConfig(id);
@@ -54,7 +54,7 @@ public class FishBookTests : GameTest
     private static ContentMuseums OpenMuseums() { MenuManager.Instance.Push(MenuContent.Create(ContentMuseums.Create())); EngineLoop.Run(2); return Shown<ContentMuseums>(); }
     private static void Resume() { EngineLoop.Pause(true); EngineLoop.Pause(false); EngineLoop.Run(10); }
 
-    // Job 1: a catch keeps the better specimen, marks the first one new; a bite records an encounter.
+    // A catch keeps the better specimen, marks the first one new; a bite records an encounter.
     [Fact]
     public void CatchKeepsTheBestSpecimenAndABiteRecordsAnEncounter()
     {
@@ -97,7 +97,7 @@ public class FishBookTests : GameTest
         Assert.Equal(1, Book.GetAvailableRewardCount());
     }
 
-    // Harmless mistake: a saved fish with an unknown id is dropped; the rest survives a save and a load.
+    // A saved fish with an unknown id is dropped; the rest survives a save and a load.
     [Fact]
     public void SavedFishWithAnUnknownIdIsDroppedAndTheRestIsKept()
     {
@@ -117,7 +117,7 @@ public class FishBookTests : GameTest
         }
     }
 
-    // Job 2: the catch that completes a collection shows it, new fish in its slot, in the popup that the played location
+    // The catch that completes a collection shows it, new fish in its slot, in the popup that the played location
     // opens; it is claimed a rating at a time from there, and the popup then closes.
     [Fact]
     public void CompleteCollectionIsClaimedFromItsPopupUntilNothingIsLeft()
@@ -150,7 +150,7 @@ public class FishBookTests : GameTest
         Assert.Equal(0, Book.GetAvailableRewardCount());
     }
 
-    // Harmless mistake: a claim on an incomplete collection; the weakest fish sets the reach.
+    // A claim on an incomplete collection; the weakest fish sets the reach.
     [Fact]
     public void ClaimNeedsACompleteCollectionWhoseWeakestFishBeatsTheBestClaim()
     {
@@ -178,7 +178,7 @@ public class FishBookTests : GameTest
         Assert.Equal(coins + 200 + 400, Coins());
     }
 
-    // Job 3: full museums are collected into the player's coins and restart.
+    // Full museums are collected into the player's coins and restart.
     [Fact]
     public void FullMuseumsAreCollectedIntoThePlayersCoinsAndRestart()
     {
@@ -200,7 +200,7 @@ public class FishBookTests : GameTest
         Assert.InRange(museums.GetMuseum(World0).GetRemainingTime(), 200 / 5.1f * 60 - 5, 200 / 5.1f * 60); // 200 coins at 5.1 a minute
     }
 
-    // Harmless mistake: collecting empty museums; a caught fish sets the cap and the rate.
+    // Collecting empty museums; a caught fish sets the cap and the rate.
     [Fact]
     public void EmptyMuseumsCollectNothingAndACatchSetsTheirCapAndRate()
     {
@@ -262,7 +262,7 @@ public class FishBookTests : GameTest
         Assert.Equal(0, Count<PopupMuseumClaim>());
     }
 
-    // Job 4: a fish is locked until caught; then its details show the best catch.
+    // A fish is locked until caught; then its details show the best catch.
     [Fact]
     public void FishDetailsShowALockedFishUntilCaughtThenTheCatch()
     {

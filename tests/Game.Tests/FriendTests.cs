@@ -10,7 +10,7 @@ using ValnevexSdk;
 using static ValnevexSdk.ValnevexServer;
 using Xunit;
 
-// Issue 10. Other players are accounts made on the game-server stand-in.
+// Other players are accounts made on the game-server stand-in.
 public class FriendTests : GameTest
 {
     private static string MyRid { get { return BackendManager.Instance.Credentials.Rid; } }

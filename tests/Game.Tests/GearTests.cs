@@ -35,8 +35,6 @@ public class GearTests : GameTest
         return popup;
     }
 
-    // --- Jobs ---
-
     [Fact]
     public void InitEquipsTheDefaultsAndAddStoresNewGear()
     {
@@ -181,8 +179,6 @@ public class GearTests : GameTest
         Assert.Equal(0, Amount(LootDatabase.LOOT_TACKLE_BOX_PLASTIC_ID));
         Assert.False(items[0].transform.Find("_badge").gameObject.activeSelf);
     }
-
-    // --- Rules ---
 
     [Fact]
     public void EquippingNeedsTheLevelOrTheCheatAndAnUpgradableTierReplacesTheLastOne()

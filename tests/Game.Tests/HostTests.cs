@@ -3,7 +3,7 @@ using System.IO;
 using System.Linq;
 using Xunit;
 
-// Issue 20: the host sends the game to the background and back, as a phone does, and the phone shows its notifications.
+// The host sends the game to the background and back, as a phone does, and the phone shows its notifications.
 public class HostTests : GameTest
 {
     [Fact]

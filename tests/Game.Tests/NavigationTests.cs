@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Issue 14: every screen is reached from the start through the game's own button callbacks.
+// Every screen is reached from the start through the game's own button callbacks.
 public class NavigationTests : GameTest
 {
     private static ContentWorlds Worlds() { return MenuManager.Instance.Top.GetComponentInChildren<ContentWorlds>(); }

@@ -9,7 +9,7 @@ using Xunit;
 using static StatsType;
 using static Databases;
 
-// Issue 4: config tables, saved player, loot, stats, player screen.
+// Config tables, saved player, loot, stats, player screen.
 public class PlayerTests : GameTest
 {
     const string Coin = LootDatabase.LOOT_COIN_ID, Cash = LootDatabase.LOOT_CASH_ID, Xp = LootDatabase.LOOT_XP_ID;

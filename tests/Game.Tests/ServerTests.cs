@@ -6,7 +6,7 @@ using UnityEngine;
 using ValnevexSdk;
 using Xunit;
 
-// Issue 16. Two players of one server: two boots, each with its own save folder, on the server that stays.
+// Two players of one server: two boots, each with its own save folder, on the server that stays.
 public class ServerTests : GameTest
 {
     private readonly string _folders = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));

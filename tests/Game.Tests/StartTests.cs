@@ -24,7 +24,6 @@ public class StartTests : GameTest
             .Select(p => Texts(p).First()).ToArray();
     }
 
-    // Job 1
     [Fact]
     public void BootSavesThePlayerOnQuitAndPauseAndTheNextRunFindsIt()
     {
@@ -72,7 +71,6 @@ public class StartTests : GameTest
         Assert.Empty(PopupCredits.Create().GetComponentsInChildren<WidgetCreditsEntry>());
     }
 
-    // Job 2
     [Fact]
     public void MenusStackAndClosingTheTopShowsTheOneBelow()
     {
@@ -112,7 +110,6 @@ public class StartTests : GameTest
         Assert.Equal(7, hidden.sortingOrder);
     }
 
-    // Job 3
     [Fact]
     public void PopupsShowOneAtATimeInPriorityOrder()
     {
@@ -172,7 +169,6 @@ public class StartTests : GameTest
         Assert.True(loading == null);
     }
 
-    // Job 4
     [Fact]
     public void CreditsListEveryRowInTableOrderInTheCurrentLanguage()
     {
@@ -202,7 +198,6 @@ public class StartTests : GameTest
         }
     }
 
-    // Job 5
     [Fact]
     public void GameNotificationShowsTitleMessageAndIconAndRaisesItsTarget()
     {
@@ -259,7 +254,6 @@ public class StartTests : GameTest
         Assert.Same(one, queued[1]);
     }
 
-    // Job 6
     [Fact]
     public void ToggleGroupSelectsTheTabAndIgnoresAnUnknownId()
     {
@@ -336,7 +330,6 @@ public class StartTests : GameTest
         Assert.Equal(FisherAnimationState.bigStruggle, boot.GetComponentInChildren<FisherAnimator>().State);
     }
 
-    // Job 7
     [Fact]
     public void CheatButtonsChangeThePlayerShowTheirStateAndClose()
     {

@@ -5,7 +5,7 @@ using LocalNotifications;
 using UnityEngine;
 using Xunit;
 
-// Issue 7: worlds, locations, going fishing, location state, missions and bounties.
+// Worlds, locations, going fishing, location state, missions and bounties.
 public class WorldTests : GameTest
 {
     static LocationConfig Location(string id) { return Databases.LocationDB.GetLocationConfig(id); }
